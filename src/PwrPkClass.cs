@@ -114,7 +114,7 @@ namespace PelroVan.Addin.swPwrPak
         /// Values are passed to the sketch export call as integers, so they must not be renumbered.
         /// </summary>
         internal enum SketchExportContructionFlag { IgnoreConstruction = 1568, ShowConstruction = 1569 }
-        internal enum SketchExportFileType { IGS, DXF, PwrPkIGS }
+        internal enum SketchExportFileType { IGES, DXF, PwrPkIGS }
     }
     internal struct stResults
     {

@@ -52,7 +52,7 @@ namespace PelroVan.Addin.swPwrPak
                 case PwrPk.SketchExportFileType.DXF:
                     DxfDocument dxfDoc = new DxfDocument(this.swApplication, this.swDoc, this.PartName);
                     // DXF is always written in the AutoCAD 2007 format.
-                    dxfDoc.Save(this.ExportFileName, Header.DxfVersion.AutoCad2007);
+                    dxfDoc.Save(this.ExportFileName, netDxf.Header.DxfVersion.AutoCad2007);
                     if (dxfDoc.ExportErrorFlag)
                     {
                         throw new Exception(dxfDoc.GetErrorMessages());
@@ -91,7 +91,7 @@ namespace PelroVan.Addin.swPwrPak
                     break;
                 case PwrPk.SketchExportFileType.DXF:
                     DxfDocument dxfDoc = new DxfDocument(this.swApplication, this.swDoc, this.PartName);
-                    dxfDoc.Save(ExportFileName, Header.DxfVersion.AutoCad2007);
+                    dxfDoc.Save(ExportFileName, netDxf.Header.DxfVersion.AutoCad2007);
                     break;
             }
         }

@@ -961,7 +961,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                                  new IgsGlobal(PType_.String, dtm.ToString("yyyyMMdd.HHmmss"), ','),
                                  new IgsGlobal(PType_.Real, 0.00001, ','),
                                  new IgsGlobal(PType_.Real, 1000, ','),
-                                 new IgsGlobal(PType_.String, swDoc.SummaryInfo[(int)swSumInfoField_e.swSumInfoSavedBy], ','),
+                                 new IgsGlobal(PType_.String, swDoc.SummaryInfo[(int)swSummInfoField_e.swSumInfoSavedBy], ','),
                                  new IgsGlobal(PType_.String, " ", ','),
                                  new IgsGlobal(PType_.Integer, 11, ','),
                                  new IgsGlobal(PType_.Integer, 0, ','),
@@ -970,7 +970,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                              };
       DateTime timeresult;
       // Falls back to the current time when the creation date in the summary info does not parse.
-      if (!DateTime.TryParse(swDoc.SummaryInfo[(int)swSumInfoField_e.swSumInfoCreateDate], out timeresult))
+      if (!DateTime.TryParse(swDoc.SummaryInfo[(int)swSummInfoField_e.swSumInfoCreateDate], out timeresult))
         timeresult = dtm;
       arrglb[24] = new IgsGlobal(PType_.String, timeresult.ToString("yyyyMMdd.HHmmss"), ',');
       arrglb[25] = new IgsGlobal(PType_.String, " ", ';');
