@@ -71,7 +71,7 @@ namespace SolidWorks.Interop.sldworks
     {
         string GetPathName();
         string GetTitle();
-        new int GetType();
+        int GetType();
         IModelDocExtension Extension { get; }
         int LengthUnit { get; }
         IList<string> SummaryInfo { get; }
@@ -114,7 +114,7 @@ namespace SolidWorks.Interop.sldworks
     {
         string Name { get; }
         double[] GetMassProperties(double Density);
-        new int GetType();
+        int GetType();
         void HideBody(bool Hide);
         bool Visible { get; }
     }
@@ -173,7 +173,7 @@ namespace SolidWorks.Interop.sldworks
     public interface ISketchSegment
     {
         bool ConstructionGeometry { get; set; }
-        new int GetType();
+        int GetType();
         bool Select4(bool Append, object Data);
         string GetName();
         object GetSketch();
