@@ -1001,6 +1001,8 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             {
                 a.StartAngle = 0;
                 a.EndAngle = 360;
+                // MajorAxis is the centre-to-major-point vector, as the open branch leaves it.
+                major = new double[] { major[0] - center[0], major[1] - center[1], major[2] - center[2] };
             }
             else
             {

@@ -131,14 +131,13 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                     this.WriteNormal(circle.Normal);
                     break;
                 case EntityType.Ellipse:
-                    // Dxf ellipses are written in world coordinates, their angles as parameters in
-                    // radians.
+                    // Dxf ellipses are written in world coordinates, the major axis as the in-plane
+                    // vector from the centre, the angles as parameters in radians.
                     Ellipse ellipse = (Ellipse)e;
-                    Vector3d origin = MathHelper.Transform(new Vector3d(0, 0, 0), ellipse.Normal, MathHelper.CoordinateSystem.Object, MathHelper.CoordinateSystem.World);
-                    Vector3d axis = MathHelper.Transform(ellipse.MajorAxis, ellipse.Normal, MathHelper.CoordinateSystem.Object, MathHelper.CoordinateSystem.World);
+                    Vector3d axis = MathHelper.Transform(new Vector3d(ellipse.MajorAxis.X, ellipse.MajorAxis.Y, 0), ellipse.Normal, MathHelper.CoordinateSystem.Object, MathHelper.CoordinateSystem.World);
                     this.WriteSubclass("AcDbEllipse");
                     this.WriteVector(10, MathHelper.Transform(ellipse.Center, ellipse.Normal, MathHelper.CoordinateSystem.Object, MathHelper.CoordinateSystem.World));
-                    this.WriteVector(11, new Vector3d(axis.X - origin.X, axis.Y - origin.Y, axis.Z - origin.Z));
+                    this.WriteVector(11, axis);
                     this.WriteNormal(ellipse.Normal);
                     this.Write(40, ellipse.Eccentricity);
                     this.Write(41, ellipse.StartAngle * Math.PI / 180.0);

@@ -24,8 +24,10 @@ namespace SolidWorks.Stand_in
         public List<string> Messages = new List<string>();
         public string StatusText = "";
 
+        /// <summary>Opens the file afresh, dropping a copy loaded before.</summary>
         public Document Open(string path)
         {
+            Documents.RemoveAll(d => d.Path == System.IO.Path.GetFullPath(path));
             Active = Load(path);
             return Active;
         }

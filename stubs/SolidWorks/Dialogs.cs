@@ -14,7 +14,8 @@ namespace SolidWorks.Stand_in
         static Timer timer;
 
         /// <summary>
-        /// The next file dialog gets this name typed and Save (or Open) pressed; a font dialog gets
+        /// The next file dialog gets this name typed (none: the proposed one kept) and Save (or Open)
+        /// pressed; a font dialog gets
         /// "Face Size [Bold] [Italic]" and OK; "cancel" presses Cancel.
         /// </summary>
         public static void Add(string answer)
@@ -45,7 +46,8 @@ namespace SolidWorks.Stand_in
             Button save = Find("Save", "Open");
             if (save != null)
             {
-                controls.OfType<ComboBox>().Last().Text = answer;
+                if (answer != "")
+                    controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = answer;
                 save.PerformClick();
                 return;
             }

@@ -97,7 +97,7 @@ namespace SwHost
                     page.Handler.OnButtonPress(id);
                     break;
                 case "answer":
-                    DialogAnswers.Add(rest == "cancel" || rest.Contains(" ") && !rest.Contains("/") ? rest : Path.GetFullPath(rest));
+                    DialogAnswers.Add(rest == "" || rest == "cancel" || rest.Contains(" ") && !rest.Contains("/") ? rest : Path.GetFullPath(rest));
                     break;
                 case "ok":
                 case "cancel":
