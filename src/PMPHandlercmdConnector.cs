@@ -23,6 +23,9 @@ namespace PelroVan.Addin.swPwrPak {
         #region IPropertyManagerPage2Handler9 Members
         public void OnClose(int Reason) {
             Page.OnExitReason = Reason;
+            // ClearAll leaves RenameSketches false while checkbox3 shows checked; the page's choice
+            // is read here.
+            Page.RenameSketches = Page.checkbox3.Checked;
         }
 
         public void AfterClose() {

@@ -41,7 +41,7 @@ namespace SolidWorks.Stand_in
         public readonly Transform SketchToModel;
         public List<Segment> Segments = new List<Segment>();
         public List<SketchPointObj> Points = new List<SketchPointObj>();
-        public List<string> Relations = new List<string>();
+        public List<Relation> Relations = new List<Relation>();
         public int BlockInstances;
         public bool Hidden;
         int segmentCount;
@@ -126,6 +126,13 @@ namespace SolidWorks.Stand_in
             foreach (SketchPointObj p in seg.Points)
                 if (!Segments.Any(s => s.Points.Contains(p))) Points.Remove(p);
         }
+    }
+
+    public class Relation
+    {
+        public string Kind;
+        public SketchPointObj[] Points;
+        public override string ToString() => Kind + " " + string.Join(" ", Points.Select(p => p.Owner.Name + p));
     }
 
     public class Body : Body2

@@ -64,7 +64,7 @@ namespace SolidWorks.Stand_in
                         }
                         break;
                     case "sketch3d":
-                        sketch = new SketchFeature(this, w[1], "", 0, true);
+                        sketch = new SketchFeature(this, line.Substring(9).Trim(), "", 0, true);
                         Features.Add(sketch);
                         break;
                     case "line":
@@ -167,10 +167,9 @@ namespace SolidWorks.Stand_in
         }
         public void SketchAddConstraints(string IdStr)
         {
-            List<object> items = Selected(-1);
-            string text = IdStr + " " + string.Join(" ", items.OfType<SketchPointObj>().Select(p => p.Owner.Name + p));
-            foreach (SketchFeature s in items.OfType<SketchPointObj>().Select(p => p.Owner).Distinct())
-                s.Relations.Add(text);
+            Relation relation = new Relation { Kind = IdStr, Points = Selected(-1).OfType<SketchPointObj>().ToArray() };
+            foreach (SketchFeature s in relation.Points.Select(p => p.Owner).Distinct())
+                s.Relations.Add(relation);
         }
         public object GetActiveSketch2() => ActiveSketch;
         public void BlankSketch()
@@ -271,7 +270,7 @@ namespace SolidWorks.Stand_in
                         sb.AppendLine($"    {seg.Name}{(seg.ConstructionGeometry ? " construction" : "")}: {seg.Describe()}");
                     foreach (SketchPointObj p in sk.Points.Where(p => p.Type == 1))
                         sb.AppendLine($"    point {p}");
-                    foreach (string r in sk.Relations)
+                    foreach (Relation r in sk.Relations)
                         sb.AppendLine($"    relation {r}");
                 }
             }
