@@ -298,9 +298,7 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            // This checkbox is created with the same ID value as checkbox13, so a handler that
-            // looks controls up by ID cannot tell the two apart.
-            this.checkbox16 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox13ID, (short)controlType, "TS - Parasolid / DXF",
+            this.checkbox16 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox16ID, (short)controlType, "TS - Parasolid / DXF",
                 (short)align, (int)options, "Export a Parasolid and DXF File for each");
             checkbox16.Checked = false;
 
