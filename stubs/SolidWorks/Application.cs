@@ -24,10 +24,11 @@ namespace SolidWorks.Stand_in
         public List<string> Messages = new List<string>();
         public string StatusText = "";
 
-        /// <summary>Opens the file afresh, dropping a copy loaded before.</summary>
+        /// <summary>Opens and activates the file; a copy loaded before is kept unless the file changed.</summary>
         public Document Open(string path)
         {
-            Documents.RemoveAll(d => d.Path == System.IO.Path.GetFullPath(path));
+            string full = System.IO.Path.GetFullPath(path);
+            Documents.RemoveAll(d => d.Path == full && d.Source != File.ReadAllText(full));
             Active = Load(path);
             return Active;
         }

@@ -11,6 +11,7 @@ namespace SolidWorks.Stand_in
     public static class DialogAnswers
     {
         static readonly Queue<string> answers = new Queue<string>();
+        [System.ThreadStatic]
         static Timer timer;
 
         /// <summary>

@@ -60,6 +60,12 @@ namespace SolidWorks.Stand_in
         }
 
         public IMathTransform ModelToSketchTransform => (Transform)SketchToModel.Inverse();
+        /// <summary>The plane the sketch lies on.</summary>
+        public object GetReferenceEntity(ref int EntityType)
+        {
+            EntityType = 4;
+            return new PlaneRef { Doc = Doc, Plane = Plane, Offset = Offset };
+        }
         public bool Is3D() => ThreeD;
         public object[] GetSketchSegments() => Segments.Count == 0 ? null : Segments.Cast<object>().ToArray();
         public object[] GetSketchPoints2() => Points.Count == 0 ? null : Points.Cast<object>().ToArray();
@@ -126,6 +132,14 @@ namespace SolidWorks.Stand_in
             foreach (SketchPointObj p in seg.Points)
                 if (!Segments.Any(s => s.Points.Contains(p))) Points.Remove(p);
         }
+    }
+
+    public class PlaneRef : IEntity
+    {
+        public Document Doc;
+        public string Plane;
+        public double Offset;
+        public bool Select4(bool Append, object Data) => Doc.Select(this, Append, 0);
     }
 
     public class Relation

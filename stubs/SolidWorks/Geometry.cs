@@ -172,14 +172,24 @@ namespace SolidWorks.Stand_in
         public override string Describe() => "spline " + string.Join(" ", Through);
     }
 
-    public class TextSeg : Segment
+    public class TextSeg : Segment, SketchText
     {
-        public string Text, Font;
+        public string Text, Font = "document font";
         public double Height;
         public Segment Along;
+        public bool SetTextFormat(bool UseDoc, object TextFormat)
+        {
+            if (!UseDoc)
+            {
+                ITextFormat format = (ITextFormat)TextFormat;
+                Font = format.TypeFaceName + (format.Bold ? " Bold" : "") + (format.Italic ? " Italic" : "");
+                Height = format.CharHeight;
+            }
+            return true;
+        }
         public override int Kind => 4;
         public override SketchPointObj[] Points => new SketchPointObj[0];
         public override SketchPointObj[] Ends => new SketchPointObj[0];
-        public override string Describe() => $"text \"{Text}\" font {Font} height {Height:0.######} along {Along?.Name}";
+        public override string Describe() => $"text \"{Text}\" font {Font}{(Height > 0 ? $" height {Height:0.######}" : "")} along {Along?.Owner.Name}/{Along?.Name}";
     }
 }

@@ -140,6 +140,7 @@ namespace SolidWorks.Interop.sldworks
     public interface IFeatureManager
     {
         bool IsNameUsed(int Type, string Name);
+        Feature FeatureCut4(bool Sd, bool Flip, bool Dir, int T1, int T2, double D1, double D2, bool Dchk1, bool Dchk2, bool Ddir1, bool Ddir2, double Dang1, double Dang2, bool OffsetReverse1, bool OffsetReverse2, bool TranslateSurface1, bool TranslateSurface2, bool NormalCut, bool UseFeatScope, bool UseAutoSelect, bool AssemblyFeatureScope, bool AutoSelectComponents, bool PropagateFeatureToParts, int T0, double StartOffset, bool FlipStartOffset, bool OptimizeGeometry);
         Feature InsertCutBlend(bool Closed, bool KeepTangency, bool ForceNonRational, double TessToleranceFactor, short StartMatchingType, short EndMatchingType, bool IsThinBody, double Thickness1, double Thickness2, short ThinType, bool UseFeatScope, bool UseAutoSelect);
         Feature InsertProtrusionBlend2(bool Closed, bool KeepTangency, bool ForceNonRational, double TessToleranceFactor, short StartMatchingType, short EndMatchingType, double StartTangentLength, double EndTangentLength, bool StartTangentDir, bool EndTangentDir, bool IsThinBody, double Thickness1, double Thickness2, short ThinType, bool Merge, bool UseFeatScope, bool UseAutoSelect, int GuideCurveInfluence);
     }
@@ -148,7 +149,12 @@ namespace SolidWorks.Interop.sldworks
     public interface ISketchManager
     {
         bool SketchUseEdge3(bool Chain, bool InnerLoops);
+        void InsertSketch(bool UpdateEditRebuild);
+        SketchText InsertSketchText(double Ptx, double Pty, double Ptz, string Text, int Alignment, int FlipDirection, int HorizontalMirror, int WidthFactor, int SpaceBetweenChars);
     }
+    public interface ISketchText { bool SetTextFormat(bool UseDoc, object TextFormat); }
+    public interface SketchText : ISketchText { }
+    public interface IEntity { bool Select4(bool Append, object Data); }
     public interface SketchManager : ISketchManager { }
 
     public interface ISelectionMgr
@@ -167,6 +173,7 @@ namespace SolidWorks.Interop.sldworks
         int GetSketchBlockInstanceCount();
         int GetSplineCount(ref int PointCount);
         int CheckFeatureUse(int FeatureType, ref int Status, ref int Error);
+        object GetReferenceEntity(ref int EntityType);
     }
     public interface Sketch : ISketch { }
 

@@ -25,6 +25,8 @@ namespace SolidWorks.Stand_in
         public List<KeyValuePair<object, int>> Selection = new List<KeyValuePair<object, int>>();
         public SketchFeature ActiveSketch;
         public double[] MaterialPropertyValues { get; set; }
+        /// <summary>The model file's text as loaded.</summary>
+        public readonly string Source;
 
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         static double N(string s) => double.Parse(s, Inv);
@@ -35,8 +37,9 @@ namespace SolidWorks.Stand_in
             Path = path;
             DocType = path.EndsWith(".SLDASM", StringComparison.OrdinalIgnoreCase) ? 2 : 1;
             Summary[6] = File.GetCreationTime(path).ToString("yyyy-MM-dd HH:mm:ss", Inv);
+            Source = File.ReadAllText(path);
             SketchFeature sketch = null;
-            foreach (string raw in File.ReadAllLines(path))
+            foreach (string raw in Source.Split('\n'))
             {
                 string line = raw.Split('#')[0].Trim();
                 if (line == "") continue;
@@ -221,6 +224,37 @@ namespace SolidWorks.Stand_in
             }
             return lines.Count > 0;
         }
+        /// <summary>Opens a sketch on the selected plane, or closes the open one and leaves it selected.</summary>
+        public void InsertSketch(bool UpdateEditRebuild)
+        {
+            if (ActiveSketch != null)
+            {
+                Insert3DSketch2(UpdateEditRebuild);
+                return;
+            }
+            PlaneRef plane = Selected(-1).OfType<PlaneRef>().First();
+            int i = 1;
+            while (IsNameUsed(1, "Sketch" + i)) i++;
+            ActiveSketch = new SketchFeature(this, "Sketch" + i, plane.Plane, plane.Offset, false);
+            Features.Add(ActiveSketch);
+        }
+        /// <summary>Text in the open sketch, along the selected segment when there is one.</summary>
+        public SketchText InsertSketchText(double Ptx, double Pty, double Ptz, string Text, int Alignment, int FlipDirection, int HorizontalMirror, int WidthFactor, int SpaceBetweenChars)
+            => ActiveSketch.Add(new TextSeg { Text = Text, Along = Selected(-1).OfType<Segment>().FirstOrDefault() }, "Text");
+        /// <summary>A blind cut of the selected sketch to depth D1.</summary>
+        public Feature FeatureCut4(bool Sd, bool Flip, bool Dir, int T1, int T2, double D1, double D2, bool Dchk1, bool Dchk2, bool Ddir1, bool Ddir2, double Dang1, double Dang2, bool OffsetReverse1, bool OffsetReverse2, bool TranslateSurface1, bool TranslateSurface2, bool NormalCut, bool UseFeatScope, bool UseAutoSelect, bool AssemblyFeatureScope, bool AutoSelectComponents, bool PropagateFeatureToParts, int T0, double StartOffset, bool FlipStartOffset, bool OptimizeGeometry)
+        {
+            SketchFeature sketch = Selected(-1).OfType<SketchFeature>().FirstOrDefault();
+            if (sketch == null) return null;
+            int i = 1;
+            while (IsNameUsed(0, "Cut-Extrude" + i)) i++;
+            FeatureObj cut = new FeatureObj(this, "Cut-Extrude" + i, "Cut") { Detail = string.Format(Inv, "sketch {0} depth {1:0.######}", sketch.Name, D1) };
+            sketch.Children.Add(cut);
+            sketch.Owner = sketch.Owner ?? cut;
+            Features.Add(cut);
+            Selection.Clear();
+            return cut;
+        }
         public int GetSelectedObjectCount2(int Mark) => Selected(Mark).Count;
         public object GetSelectedObject6(int Index, int Mark) => Index <= Selected(Mark).Count ? Selected(Mark)[Index - 1] : null;
         #endregion
@@ -263,7 +297,8 @@ namespace SolidWorks.Stand_in
             sb.AppendLine(GetTitle());
             foreach (FeatureObj f in Features)
             {
-                sb.AppendLine($"  {f.Name} [{f.TypeName}]{(f.Owner != null ? " owner " + f.Owner.Name : "")}{(f is SketchFeature s && s.Hidden ? " hidden" : "")} {f.Detail}".TrimEnd());
+                string plane = f is SketchFeature sf && !sf.ThreeD ? string.Format(Inv, " on {0} {1:0.######}", sf.Plane, sf.Offset) : "";
+                sb.AppendLine($"  {f.Name} [{f.TypeName}]{plane}{(f.Owner != null ? " owner " + f.Owner.Name : "")}{(f is SketchFeature s && s.Hidden ? " hidden" : "")} {f.Detail}".TrimEnd());
                 if (f is SketchFeature sk)
                 {
                     foreach (Segment seg in sk.Segments)

@@ -27,8 +27,10 @@ namespace SolidWorks.Stand_in
             Groups.Add(g);
             return g;
         }
+        /// <summary>Opens the page with its selection boxes empty.</summary>
         public int Show()
         {
+            foreach (PageControl c in Controls) c.Selections.Clear();
             App.OpenPage = this;
             return 0;
         }

@@ -114,12 +114,22 @@ namespace SwHost
             }
         }
 
-        /// <summary>Picks a feature (Sketch1) or a segment (Sketch1/Line2) into a selection box.</summary>
+        /// <summary>
+        /// Picks a feature (Sketch1) or a segment (Sketch1/Line2) into a selection box; in an
+        /// assembly the component's file name comes first (Punch/Sketch1/Line2).
+        /// </summary>
         static void Select(Application app, Page page, int id, string name)
         {
             PageControl box = page.Find(id, 9);
+            Document doc = app.Active;
             string[] parts = name.Split('/');
-            FeatureObj feature = app.Active.Find(parts[0]) ?? throw new ArgumentException("no feature " + parts[0]);
+            if (doc.DocType == 2)
+            {
+                ComponentObj component = doc.Components.FirstOrDefault(c => Path.GetFileNameWithoutExtension(c.Path) == parts[0]) ?? throw new ArgumentException("no component " + parts[0]);
+                doc = (Document)component.GetModelDoc2();
+                parts = parts.Skip(1).ToArray();
+            }
+            FeatureObj feature = doc.Find(parts[0]) ?? throw new ArgumentException("no feature " + parts[0]);
             object item = feature;
             int type = 9;
             if (parts.Length > 1)

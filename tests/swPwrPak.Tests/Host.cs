@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using PelroVan.Addin.swPwrPak;
 using SolidWorks.Stand_in;
+using Xunit;
+
+// The add-in's dialogs are real WinForms dialogs: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace swPwrPak.Tests
 {
