@@ -101,9 +101,9 @@ namespace SolidWorks.Stand_in
                         sketch.BlockInstances++;
                         break;
                     case "body":
-                        Body body = new Body { Name = w[1], Sheet = w[2] == "sheet", Min = new[] { n[1], n[2], n[3] }, Max = new[] { n[4], n[5], n[6] } };
-                        if (n.Length > 9)
-                            body.MaterialPropertyValues2 = new[] { n[7] / 255, n[8] / 255, n[9] / 255, 1, 1, 0.5, 0.4, 0, 0 };
+                        Body body = new Body { Name = w[1], Sheet = w[2] == "sheet", Min = new[] { n[2], n[3], n[4] }, Max = new[] { n[5], n[6], n[7] } };
+                        if (n.Length > 10)
+                            body.MaterialPropertyValues2 = new[] { n[8] / 255, n[9] / 255, n[10] / 255, 1, 1, 0.5, 0.4, 0, 0 };
                         Bodies.Add(body);
                         break;
                     case "component":
