@@ -11,7 +11,7 @@ namespace SolidWorks.Interop.swconst
     public enum swUserPreferenceOption_e { swDetailingNoOptionSpecified = 0 }
     public enum swUserPreferenceTextFormat_e { swDetailingNoteTextFormat = 0 }
     public enum swSummInfoField_e { swSumInfoTitle = 0, swSumInfoSubject = 1, swSumInfoAuthor = 2, swSumInfoKeywords = 3, swSumInfoComment = 4, swSumInfoSavedBy = 5, swSumInfoCreateDate = 6, swSumInfoSaveDate = 7 }
-    public enum swSelectType_e { swSelSKETCHES = 9, swSelSKETCHSEGS = 10, swSelSKETCHPOINTS = 11, swSelEXTSKETCHSEGS = 41 }
+    public enum swSelectType_e { swSelSKETCHES = 9, swSelSKETCHSEGS = 10, swSelEXTSKETCHSEGS = 41 }
     public enum swPropertyManagerPageOptions_e { swPropertyManagerOptions_OkayButton = 1, swPropertyManagerOptions_CancelButton = 2 }
     public enum swPropertyManagerPageStatus_e { swPropertyManagerPage_Okay = 0 }
     public enum swPropertyManagerPageCloseReasons_e { swPropertyManagerPageClose_UnknownReason = 0, swPropertyManagerPageClose_Okay = 1, swPropertyManagerPageClose_Cancel = 2 }
@@ -22,6 +22,4 @@ namespace SolidWorks.Interop.swconst
     public enum swPropertyManagerPageLabelStyle_e { swPropertyManagerPageLabel_Sunken = 16 }
     public enum swSaveAsVersion_e { swSaveAsCurrentVersion = 0 }
     public enum swSaveAsOptions_e { swSaveAsOptions_Silent = 1 }
-    public enum swMessageBoxIcon_e { swMbWarning = 1, swMbInformation = 2 }
-    public enum swMessageBoxBtn_e { swMbOk = 2 }
 }

@@ -38,20 +38,6 @@ namespace SolidWorks.Stand_in
             inv.D[9] = -t[0] * inv.D[12]; inv.D[10] = -t[1] * inv.D[12]; inv.D[11] = -t[2] * inv.D[12];
             return inv;
         }
-        /// <summary>This transform followed by b.</summary>
-        public Transform Then(Transform b)
-        {
-            double[] d = new double[16];
-            for (int i = 0; i < 3; i++)
-            {
-                double[] row = b.Rotate(new[] { D[i * 3], D[i * 3 + 1], D[i * 3 + 2] });
-                d[i * 3] = row[0]; d[i * 3 + 1] = row[1]; d[i * 3 + 2] = row[2];
-            }
-            double[] t = b.Apply(new[] { D[9], D[10], D[11] });
-            d[9] = t[0]; d[10] = t[1]; d[11] = t[2];
-            d[12] = D[12] * b.D[12];
-            return new Transform(d);
-        }
     }
 
     public class Vector : IMathVector

@@ -64,7 +64,6 @@ namespace SolidWorks.Interop.sldworks
         int GetUserPreferenceInteger(int UserPreferenceValue, int UserPreferenceOption);
         object GetUserPreferenceTextFormat(int UserPreferenceValue, int UserPreferenceOption);
         bool SaveAs(string Name, int Version, int Options, object ExportData, ref int Errors, ref int Warnings);
-        bool SelectByID2(string Name, string Type, double X, double Y, double Z, bool Append, int Mark, object Callout, int SelectOption);
     }
 
     public interface IModelDoc2
@@ -249,7 +248,6 @@ namespace SolidWorks.Interop.sldworks
     {
         dynamic AddControl(int Id, short ControlType, string Caption, short LeftAlign, int Options, string Tip);
     }
-    public interface IPropertyManagerPageControl { }
     public interface IPropertyManagerPageLabel { string Caption { get; set; } int Style { get; set; } }
     public interface IPropertyManagerPageCheckbox { bool Checked { get; set; } }
     public interface IPropertyManagerPageButton { string Caption { get; set; } }

@@ -191,11 +191,6 @@ namespace SolidWorks.Stand_in
         #region Extension, managers, selection
         public int GetUserPreferenceInteger(int UserPreferenceValue, int UserPreferenceOption) => UnitSystem;
         public object GetUserPreferenceTextFormat(int UserPreferenceValue, int UserPreferenceOption) => new TextFormat();
-        public bool SelectByID2(string Name, string Type, double X, double Y, double Z, bool Append, int Mark, object Callout, int SelectOption)
-        {
-            FeatureObj f = Find(Name);
-            return f != null && Select(f, Append, Mark);
-        }
         public bool IsNameUsed(int Type, string Name) => Features.Any(f => f.Name == Name);
         public Feature InsertCutBlend(bool Closed, bool KeepTangency, bool ForceNonRational, double TessToleranceFactor, short StartMatchingType, short EndMatchingType, bool IsThinBody, double Thickness1, double Thickness2, short ThinType, bool UseFeatScope, bool UseAutoSelect)
             => Blend("Cut-Loft", "BlendCut");

@@ -75,7 +75,7 @@ namespace SolidWorks.Stand_in
     }
 
     /// <summary>One class for every control kind; ControlType says which.</summary>
-    public class PageControl : IPropertyManagerPageControl, IPropertyManagerPageLabel, IPropertyManagerPageCheckbox, IPropertyManagerPageButton,
+    public class PageControl : IPropertyManagerPageLabel, IPropertyManagerPageCheckbox, IPropertyManagerPageButton,
         IPropertyManagerPageTextbox, IPropertyManagerPageNumberbox, IPropertyManagerPageListbox, IPropertyManagerPageSelectionbox
     {
         static readonly string[] Kinds = { "", "label", "checkbox", "button", "option", "textbox", "listbox", "combobox", "numberbox", "selectionbox" };

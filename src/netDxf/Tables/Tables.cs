@@ -165,15 +165,11 @@ namespace PelroVan.Addin.swPwrPak.netDxf.Tables
             ExportFeatureName = sFeatureName;
             ExportOperation = sOperation;
             ExportMode = mode;
-            ExportLevelName = ExportOperation + "-" + new System.Text.RegularExpressions.Regex(".EDM|.CAM").Replace(ExportFeatureName, "");
-            if (ExportLevelName.Length > 41)
-                ExportLevelName = ExportLevelName.Substring(ExportLevelName.Length - 41);
-            IMathTransform toSketch = swSK.ModelToSketchTransform;
-            swTF = (MathTransform)toSketch.Inverse();
-            // Colour 8 for a 3D sketch, 2 for a sketch on the front plane without offset, else 4.
-            double[] d = toSketch.ArrayData;
-            bool identity = Math.Abs(d[0]) == 1 && d[1] == 0 && d[2] == 0 && d[3] == 0 && Math.Abs(d[4]) == 1 && d[5] == 0 && d[6] == 0 && d[7] == 0 && Math.Abs(d[8]) == 1;
-            color = new AciColor((short)(swSK.Is3D() ? PwrPk.MC_ColorConnector : identity && d[11] == 0 ? PwrPk.MC_ColorUp : PwrPk.MC_ColorDown));
+            // The layer name is built as cSKData builds its level name, and the colour follows the
+            // 2/4/8 rule of fullSkData.
+            ExportLevelName = new cSKData(sFeatureName, swSketch, 0, sPart, sOperation, 1.0).LevelName;
+            swTF = (MathTransform)swSK.ModelToSketchTransform.Inverse();
+            color = new AciColor((short)new fullSkData(sFeatureName, swSketch, false, mode == PwrPk.SketchExportContructionFlag.IgnoreConstruction, sPart, 1.0).sketchColor);
         }
 
         internal ISketch Sketch
