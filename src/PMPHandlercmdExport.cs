@@ -101,7 +101,7 @@ namespace PelroVan.Addin.swPwrPak
             foreach (short item in p.SelectedComponents)
             {
                 IModelDoc2 part = p.IsPartOnly ? p.cmdModel : (IModelDoc2)((zalviniaComponentData)p.ComponentDataArray[item]).swComp.GetModelDoc2();
-                if (part.GetType() == (int)swDocumentTypes_e.swDocPART)
+                if (part != null && part.GetType() == (int)swDocumentTypes_e.swDocPART)
                     ExportPart(part);
             }
             if (!p.IsPartOnly)

@@ -140,6 +140,8 @@ namespace PelroVan.Addin.swPwrPak
             foreach (short item in p.cmdSelectedItems)
             {
                 IModelDoc2 model = isPart ? p.cmdModel : (IModelDoc2)((zalviniaComponentData)p.ComponentDataArray[item]).swComp.GetModelDoc2();
+                if (model == null)
+                    continue;
                 string name = System.IO.Path.GetFileNameWithoutExtension(model.GetPathName());
                 try
                 {

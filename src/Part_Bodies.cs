@@ -97,10 +97,10 @@ namespace PelroVan.Addin.swPwrPak
         }
             //Begin Sort
             SortbyVolume s = new SortbyVolume();
-            // With no bodies the list stays empty and reading index 0 throws.
             BodyArray.Sort(s);
             //End sort
-            return (ZALVINIABody)BodyArray[0];
+            // With no bodies an empty entry is returned: no name, no body and an all-zero colour.
+            return BodyArray.Count > 0 ? (ZALVINIABody)BodyArray[0] : new ZALVINIABody(null, 0, null);
 
         }
         /// <summary>

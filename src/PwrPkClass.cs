@@ -11,14 +11,14 @@ namespace PelroVan.Addin.swPwrPak
         /// Alternation order matters: the PRev branch is tried first at each position, so a
         /// "-PRev2" suffix is removed whole and not split by the Rev branch.
         /// </summary>
-        internal const string RemoveLevelTextRE = @"[-._ ]PRev\d{1}\w{0,}?|[-._ ]Rev\d{1,}\w{0,}";
+        internal const string RemoveLevelTextRE = @"[-._ ]PRev\d{1}\w{0,}|[-._ ]Rev\d{1,}\w{0,}";
         internal const string RemoveDirecotryPathRE = @"^.*\\";
         /// <summary>
         /// Matches the type-number prefix, level suffixes and machine-type markers together, so one
         /// replace strips all of them; an unescaped "." matches any character, so "_Surf" or
         /// "XSurf" match too.
         /// </summary>
-        internal const string GetPartNameRE = @"\w{2}.\w{2}.\d{4}.|[-._ ]PRev\d{1}\w{0,}?|[-._ ]Rev\d{1,}\w{0,}|.Surf|.EDM|.Tuned";
+        internal const string GetPartNameRE = @"\w{2}.\w{2}.\d{4}.|[-._ ]PRev\d{1}\w{0,}|[-._ ]Rev\d{1,}\w{0,}|.Surf|.EDM|.Tuned";
         internal const string RemoveNameTypeNumberRE = @"\w{2}.\w{2}.\d{4}.";
         internal const string RemoveMachineTypeRE = @".Surf|.EDM|.Tuned";
         internal const string RemoveEDMMarkerRE = @".EDM|.CAM";

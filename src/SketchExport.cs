@@ -123,7 +123,7 @@ namespace PelroVan.Addin.swPwrPak
                 }
                 else
                 {
-                    directories = pathName;
+                    directories = pathName + @"\";
                 }
                 PartsFile = GetDirectories(PartName, directories);
                 if (PartsFile != "")
@@ -156,10 +156,10 @@ namespace PelroVan.Addin.swPwrPak
             if (dialog.ShowDialog() == DialogResult.OK)
             {
                 this.ExportFileName = dialog.FileName;
-                // The chosen extension decides the format. Anything other than exactly ".dxf",
-                // including ".DXF" or "All Files" names, is exported as IGES.
+                // The chosen extension decides the format. ".dxf" in any case gives DXF; anything
+                // else, including "All Files" names, is exported as IGES.
                 filter = Path.GetExtension(this.ExportFileName);
-                this.FileType = filter == ".dxf" ? PwrPk.SketchExportFileType.DXF : PwrPk.SketchExportFileType.IGES;
+                this.FileType = string.Equals(filter, ".dxf", StringComparison.OrdinalIgnoreCase) ? PwrPk.SketchExportFileType.DXF : PwrPk.SketchExportFileType.IGES;
             }
             else
             {
@@ -202,7 +202,7 @@ namespace PelroVan.Addin.swPwrPak
                         // Strips revision tags and the Surf/EDM/Tuned suffixes so every revision
                         // of a part shares one subfolder. For example, "Bracket_Rev2a" gives
                         // "Bracket".
-                        string dirName = Regex.Replace(PartName, @"\w{2}.\w{2}.\d{4}.|[-._ ]PRev\d{1}\w{0,}?|[-._ ]Rev\d{1,}\w{0,}|.Surf|.EDM|.Tuned", "");
+                        string dirName = Regex.Replace(PartName, @"\w{2}.\w{2}.\d{4}.|[-._ ]PRev\d{1}\w{0,}|[-._ ]Rev\d{1,}\w{0,}|.Surf|.EDM|.Tuned", "");
                         exportPath = exportPath + dirName + @"\";
                         Directory.CreateDirectory(exportPath);
                     }
@@ -225,7 +225,7 @@ namespace PelroVan.Addin.swPwrPak
 
         }
         /// <summary>
-        /// Returns the first subfolder of PartPath whose full path contains the part name, with a
+        /// Returns the first subfolder of PartPath whose own name contains the part name, with a
         /// trailing backslash. It returns "" when there is none, when the name is empty, or when
         /// the folder cannot be read, and callers then keep the parent folder.
         /// </summary>
@@ -245,7 +245,7 @@ namespace PelroVan.Addin.swPwrPak
                         PartName = Path.GetFileNameWithoutExtension(PartName);
                         foreach (string dir in directories)
                         {
-                            if (dir.Contains(PartName))
+                            if (Path.GetFileName(dir).Contains(PartName))
                             {
                                 return dir + @"\";
                             }
@@ -330,7 +330,7 @@ namespace PelroVan.Addin.swPwrPak
             }
         }
         /// <summary>
-        /// Reads the last used extension from HKEY_LOCAL_MACHINE\SOFTWARE\PwrPk. A missing key or
+        /// Reads the last used extension from HKEY_CURRENT_USER\SOFTWARE\PwrPk. A missing key or
         /// value gives ".igs", and on an error the message is shown and ".igs" is kept.
         /// </summary>
         private string GetSavedFileType()
@@ -338,7 +338,7 @@ namespace PelroVan.Addin.swPwrPak
             string filter = ".igs";
             try
             {
-                filter = (string)Registry.GetValue(Registry.LocalMachine.ToString() + @"\SOFTWARE\PwrPk", "Export File Extension", ".igs");
+                filter = (string)Registry.GetValue(Registry.CurrentUser.ToString() + @"\SOFTWARE\PwrPk", "Export File Extension", ".igs");
                 if (filter == null)
                 {
                     filter = ".igs";
@@ -365,7 +365,7 @@ namespace PelroVan.Addin.swPwrPak
             string file = ext == PwrPk.SketchExportFileType.DXF ? ".dxf" : ".igs";
             try
             {
-                Registry.SetValue(Registry.LocalMachine.ToString() + @"\SOFTWARE\PwrPk", "Export File Extension", file);
+                Registry.SetValue(Registry.CurrentUser.ToString() + @"\SOFTWARE\PwrPk", "Export File Extension", file);
             }
             catch (NullReferenceException Ne)
             {

@@ -37,8 +37,8 @@ namespace PelroVan.Addin.swPwrPak
             // Type must be known before IsMultibodyCp, which checks only parts.
             eCpType = GetDocType();
             bMultiBodyCp = IsMultibodyCp();
-            // Needs the component's model document loaded; GetModelDoc is cast without a null
-            // check.
+            // A suppressed or lightweight component has no model loaded, so its type stays
+            // swDocNONE and it is not flagged.
             bExportMfgCp = IsFlaggedExportMfg();
         }
         public SolidWorks.Interop.sldworks.IComponent2 swComp {
@@ -82,7 +82,10 @@ namespace PelroVan.Addin.swPwrPak
 
         private SolidWorks.Interop.swconst.swDocumentTypes_e GetDocType()
         {
-            return (SolidWorks.Interop.swconst.swDocumentTypes_e)((SolidWorks.Interop.sldworks.IModelDoc2)swCp.GetModelDoc()).GetType();
+            SolidWorks.Interop.sldworks.IModelDoc2 swModel = (SolidWorks.Interop.sldworks.IModelDoc2)swCp.GetModelDoc();
+            if (swModel == null)
+            { return SolidWorks.Interop.swconst.swDocumentTypes_e.swDocNONE; }
+            return (SolidWorks.Interop.swconst.swDocumentTypes_e)swModel.GetType();
         }
         /// <summary>
         /// Multibody means more than one solid body; assemblies always give false.
@@ -106,7 +109,7 @@ namespace PelroVan.Addin.swPwrPak
         private bool IsFlaggedExportMfg() {
             // Only the exact custom property value "Yes" on the default configuration counts as
             // flagged.
-            if (((SolidWorks.Interop.sldworks.ModelDoc2)swCp.GetModelDoc()).GetCustomInfoValue("", "ExportMfg") == "Yes")
+            if (eCpType != SolidWorks.Interop.swconst.swDocumentTypes_e.swDocNONE && ((SolidWorks.Interop.sldworks.ModelDoc2)swCp.GetModelDoc()).GetCustomInfoValue("", "ExportMfg") == "Yes")
             { return true; }
             return false;
         }
@@ -130,18 +133,14 @@ namespace PelroVan.Addin.swPwrPak
                 { return false; }
             }
             else
-            {
-                // Comparing with any other type throws instead of returning false.
-                throw new ArgumentException("object is not a cXTlsData");
-            }
+            { return false; }
         }
         /// <summary>
-        /// Hash comes from the base object and does not follow Equals, so hashed collections will
-        /// not group equal entries.
+        /// Hash follows Equals: it comes from the path and the referenced configuration.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return sCpPath.GetHashCode() ^ sCpConfig.GetHashCode();
         }
         public override string ToString()
         {

@@ -47,8 +47,8 @@ namespace PelroVan.Addin.swPwrPak
         }
 
         /// <summary>
-        /// A sketchSense of 1 goes to the top list and any other value to the bottom list. Each
-        /// list numbers its entries from its own counter.
+        /// A sketchSense of 0 goes to the top list and any other value to the bottom list, as
+        /// AddSketch files the sketch itself. Each list numbers its entries from its own counter.
         /// </summary>
         void AddEnt(
             int sketchSense, double[] pointArray,
@@ -58,7 +58,7 @@ namespace PelroVan.Addin.swPwrPak
             ISketchPoint swSketchPoint2)
         {
             stEnt ent;
-            if (sketchSense == 1)
+            if (sketchSense == 0)
             {
                 ent = new stEnt(topCount, pointArray, pointID1, swSketchPoint1, pointId2, swSketchPoint2);
                 topPointsArray.Add(ent);
@@ -84,9 +84,9 @@ namespace PelroVan.Addin.swPwrPak
             IMathTransform swmt;
             int entityCount = 0;
 
-            swmt = swSketch.ModelToSketchTransform;
             if (swSketch != null)
             {
+                swmt = swSketch.ModelToSketchTransform;
                 // A sense of 0 stores the sketch as top and any other value stores it as bottom.
                 if (sketchSense == 0)
                     swTopSketch = swSketch;

@@ -76,7 +76,7 @@ namespace PelroVan.Addin.swPwrPak
         public const int checkbox14ID = 17;
         public const int checkbox15ID = 18;
         public const int checkbox16ID = 19;
-        public const int list1ID = 15;
+        public const int list1ID = 21;
         public const int textbox1ID = 16;
         public const int label1ID = 17;
         public const int label2ID = 18;

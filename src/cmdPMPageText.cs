@@ -254,7 +254,7 @@ namespace PelroVan.Addin.swPwrPak
         /// <summary>
         /// ID used for label4 in this code file
         /// </summary>
-        public const int label4ID = 16;
+        public const int label4ID = 19;
 
         #endregion Text Def Entities
 

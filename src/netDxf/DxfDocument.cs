@@ -98,8 +98,9 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             this.ErrorFlag = false;
             // SolidWorks reports lengths in meters, and UnitScaleFactor turns them into drawing
             // units while $MEASUREMENT records the system (0 English, 1 Metric). The MMGS, MKS,
-            // millimetre and meter settings all give millimetres, e.g. 0.05 m × 1000 = 50. The
-            // inch settings give inches, e.g. 0.0254 m × 39.37007874015748 = 1.
+            // millimetre, meter and other custom length settings all give millimetres, e.g.
+            // 0.05 m × 1000 = 50. The inch settings give inches, e.g. 0.0254 m × 39.37007874015748
+            // = 1.
             int iDisplayUnits = this.swDoc.Extension.GetUserPreferenceInteger((int)swUserPreferenceIntegerValue_e.swUnitSystem, 0);
             switch (iDisplayUnits)
             {
@@ -119,6 +120,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                     switch (this.swDoc.LengthUnit)
                     {
                         case (int)swLengthUnit_e.swMM:
+                        default:
                             this.UnitScaleFactor = 1000;
                             this.dxfmeasurement = "1";//Metric
                             break;
@@ -129,8 +131,6 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                         case (int)swLengthUnit_e.swINCHES:
                             this.UnitScaleFactor = 39.37007874015748;
                             this.dxfmeasurement = "0";//English
-                            break;
-                        default:
                             break;
                     }
                     break;
@@ -312,9 +312,9 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             ReAsignHandlersAndDefaultObjects();
             this.fileName = Path.GetFileNameWithoutExtension(file); // only used for update message
             this.version = dxfVersion;
+            CultureInfo ci = CultureInfo.CurrentCulture;
             try
             {
-                CultureInfo ci = CultureInfo.CurrentCulture;
                 // Invariant culture makes every number in the file use a period as the decimal
                 // separator, whatever the user's regional settings are.
                 Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture; // to prevent system culture issues while writing the file.
@@ -425,6 +425,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                 // Any failure while writing ends here. The message is added to the error list, and
                 // a new exception carrying only the file name is thrown, so the original exception
                 // text does not reach the caller.
+                Thread.CurrentThread.CurrentCulture = ci;
                 this.ErrorFlag = true;
                 this.arlee.Add(string.Format("----Error---DXF Sketch Export file Not Created!----{0}-", Path.GetFileNameWithoutExtension(FileName)));
                 statusBar.SetStatusBarText("----Error---DXF Sketch Export file Not Created!----");
@@ -439,7 +440,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
         /// <summary>
         /// Each AsignHandle result is fed into the next call. Handles are therefore given out in
         /// this order: viewports, the shared plot style handle, layers, line types, text styles,
-        /// then arcs, lines, circles and points.
+        /// then arcs, lines, circles, ellipses and points.
         /// </summary>
         private void ReAsignHandlersAndDefaultObjects()
         {
@@ -503,6 +504,10 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                 this.handleCount = item.AsignHandle(this.handleCount);
             }
             foreach (shapes.Circle item in this.circles)
+            {
+                this.handleCount = item.AsignHandle(this.handleCount);
+            }
+            foreach (shapes.Ellipse item in this.ellipses)
             {
                 this.handleCount = item.AsignHandle(this.handleCount);
             }
@@ -671,9 +676,9 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                                                 AddEllipseEntity(obj, swskseg, swskseg.ConstructionGeometry, tdxf);
                                                 break;
                                             }
+                                        // Splines were reported once for the sketch above.
                                         case (int)swSketchSegments_e.swSketchSPLINE:
                                             {
-                                                AddSplineEntity(obj);
                                                 break;
                                             }
                                         // Any other segment type is dropped without a warning.
@@ -889,14 +894,14 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             return swsktrfpoint;
         }
         /// <summary>
-        /// Transforms the unit Z by the sketch transform and normalises it, so the result always
-        /// has length 1.
+        /// Transforms the unit Z by the sketch transform as a direction, so the sketch origin's
+        /// translation takes no part, and normalises it, so the result always has length 1.
         /// </summary>
         private Vector3d Transform3DVector(Vector3d Normal, MathTransform swsktrf)
         {
             IMathUtility swMath = (IMathUtility)swApplication.GetMathUtility();
             Object o = Normal.ToArray();
-            IMathVector swNormal = ((MathPoint)swMath.CreatePoint(o)).IMultiplyTransform(swsktrf).ConvertToVector() as IMathVector;
+            IMathVector swNormal = ((IMathVector)swMath.CreateVector(o)).MultiplyTransform(swsktrf) as IMathVector;
             swNormal = swNormal.Normalise() as IMathVector;
             return new Vector3d((double[])swNormal.ArrayData);
         }

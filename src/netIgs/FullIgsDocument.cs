@@ -77,7 +77,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             CultureInfo cul = CultureInfo.CurrentCulture;
             // Numbers are written with ToString() throughout, so the invariant culture makes sure
             // a '.' decimal separator is used, never a ',' that would clash with the field
-            // delimiter.
+            // delimiter. The caller's culture is restored once the file is built.
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 
             swApplication.GetBuildNumbers(out string s1, out string s2);
@@ -89,7 +89,14 @@ namespace PelroVan.Addin.swPwrPak.netIgs
 
             // The whole file is built in memory here; Write and Output only copy out the finished
             // lists.
-            createIgsData();
+            try
+            {
+                createIgsData();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = cul;
+            }
         }
 
         #region Util functions
@@ -316,7 +323,6 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                             }
                         }
                     }
-                    else { continue; }
                 }
 
                 // This runs after all the geometry, because the associativity lists the directory
@@ -339,11 +345,12 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                                         TYPE_NUM, parameterCount, ilevel, directoryCount);
             directoryData.Add(lvlDE);
 
-            // The text is written as a Hollerith string, with its length before the H. Example:
-            // "Mill Pocket 1" becomes "13HMill Pocket 1". Truncating to 41 characters keeps the
-            // whole record within one 64-column parameter line.
-            sleveltxt = sleveltxt.Substring(0, Math.Min(sleveltxt.Length, 41));//limit txt length to 41
-            string lvlPE = String.Format("{0,3:D},2,0,{1:D}H{2} [{3:D}];", TYPE_NUM, sleveltxt.Length, sleveltxt, ilevel);
+            // The text and its bracketed level are written as one Hollerith string, with their
+            // length before the H. Example: "Mill Pocket 1" on level 100 becomes
+            // "19HMill Pocket 1 [100]". Truncating to 41 characters keeps the whole record within
+            // one 64-column parameter line.
+            sleveltxt = sleveltxt.Substring(0, Math.Min(sleveltxt.Length, 41)) + String.Format(" [{0:D}]", ilevel);//limit txt length to 41
+            string lvlPE = String.Format("{0,3:D},2,0,{1:D}H{2};", TYPE_NUM, sleveltxt.Length, sleveltxt);
 
             // Parameter data takes columns 1-64. Columns 65-72 hold the owning entity's directory
             // sequence number, then 'P' and the parameter sequence.
@@ -1374,21 +1381,19 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                         igsUnitName = "MM";
                         break;
                     }
-                // For a custom unit system, the document's length unit decides. Only mm, metre and
-                // inch set the unit values here.
+                // For a custom unit system, the document's length unit decides. Inch gives inches;
+                // metre and every other length unit give millimetres.
                 case (int)swUnitSystem_e.swUnitSystem_Custom:
                     {
                         switch (swDoc.LengthUnit)
                         {
                             case (int)swLengthUnit_e.swMM:
+                            case (int)swLengthUnit_e.swCM:
+                            default:
                                 {
                                     UnitScaleFactor = 1000.0;
                                     igsUnitFlag = 2;
                                     igsUnitName = "MM";
-                                    break;
-                                }
-                            case (int)swLengthUnit_e.swCM:
-                                {
                                     break;
                                 }
                             case (int)swLengthUnit_e.swMETER:
@@ -1405,7 +1410,6 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                                     igsUnitName = "IN";
                                     break;
                                 }
-                            default: return;
                         }
                         break;
                     }

@@ -67,8 +67,10 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       ideseq  = 1;
       ipeseq  = 1;
       ErrorFlag = false;
-      // This sets the culture of the calling thread, not just this object. Every later
-      // double.ToString on the thread then uses '.' rather than ',' as the decimal separator.
+      // This sets the culture of the calling thread while the sections are built, so every
+      // double.ToString uses '.' rather than ',' as the decimal separator. The caller's culture is
+      // restored afterwards.
+      CultureInfo cul = CultureInfo.CurrentCulture;
       Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture; // '.'  should always be the decimal separator in iges file
       swApplication.GetBuildNumbers(out string swVersion, out string swRevNum);
       // SolidWorks returns the version and revision number as separate strings
@@ -101,10 +103,13 @@ namespace PelroVan.Addin.swPwrPak.netIgs
           igsUnitFlag = 2;
           igsUnitName = "MM";
           break;
+        // A custom unit system in inches gives inches; metres and every other length unit give
+        // millimetres.
         case ((int)swUnitSystem_e.swUnitSystem_Custom):
           switch ((int)swDoc.LengthUnit)
           {
             case ((int)swLengthUnit_e.swMM):
+            default:
               UnitScaleFactor = 1000.0;
               igsUnitFlag = 2;
               igsUnitName = "MM";
@@ -129,7 +134,14 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       }
       // All sections are built here, so a constructed object is ready for Write, or the
       // constructor has thrown.
-      CreateIgsData();
+      try
+      {
+        CreateIgsData();
+      }
+      finally
+      {
+        Thread.CurrentThread.CurrentCulture = cul;
+      }
     }
     #endregion
     
@@ -315,9 +327,8 @@ namespace PelroVan.Addin.swPwrPak.netIgs
           }
           // Construction geometry is written only for CAM sketches. EDM sketches drop it.
           bConstruction = skd.ExportType == IgesCamExportType ? true : false;
-          skSegs = (object[])skd.Sketch.GetSketchSegments();
-          if (skSegs == null)
-            continue;
+          // A sketch of points alone has no segment array; it still gets its associativity entry.
+          skSegs = (object[])skd.Sketch.GetSketchSegments() ?? new object[0];
           foreach (ISketchSegment swSk in skSegs)
           {
             if (!swSk.ConstructionGeometry || swSk.ConstructionGeometry & bConstruction)
@@ -361,11 +372,11 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         Format("{0,8:D}{1,8:D}       0       1{2,8:D}                       000000000D{3,7:D}", iigetyp, ipeseq, ilevel, ideseq);
       arlde.Add(strout1);
 
-      // The name is cut to 41 characters. It is written as a Hollerith string whose count must
-      // equal the text length, e.g. "4HOP10".
-      sleveltxt = sleveltxt.Substring(0, Math.Min(sleveltxt.Length, 41));
+      // The name is cut to 41 characters. With its bracketed level it is written as one Hollerith
+      // string whose count must equal the text length, e.g. "9HOP10 [10]".
+      sleveltxt = sleveltxt.Substring(0, Math.Min(sleveltxt.Length, 41)) + String.Format(" [{0:D}]", ilevel);
       string strout2 = String.
-        Format("{0,3:D},2,0,{1:D}H{2} [{3:D}];", iigetyp, sleveltxt.Length, sleveltxt, ilevel);
+        Format("{0,3:D},2,0,{1:D}H{2};", iigetyp, sleveltxt.Length, sleveltxt);
       strout2 = strout2.PadRight(64);
       strout2 += String.
         Format("{0,8:D}P{1,7:D}", ideseq, ipeseq);

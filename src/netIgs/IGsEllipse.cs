@@ -12,7 +12,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         double _Units = 0;
         /*conic entity data variables*/
         double conicA = 0, conicB = 0, conicC = 0, conicD = 0, conicE = 0, conicF = 0;
-        double[] dspts = new double[3], depts = new double[3];
+        double[] dspts = new double[3], depts = new double[3], dcpts = new double[2];
         IgsTransform EllipseXMtrx = new IgsTransform();
         //constructor to use for exporting
         internal IgsEllipse(ISketchSegment seg, double Units, IMathUtility swMU)
@@ -98,9 +98,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             _skptcenter = ent.GetCenterPoint2();
             ISketchPoint a = ent.GetStartPoint2();
             ISketchPoint b = ent.GetEndPoint2();
-            // Writes the rounded values back onto the sketch point object returned by the segment.
-            _skptcenter.X = Math.Round(_skptcenter.X, irnd);
-            _skptcenter.Y = Math.Round(_skptcenter.Y, irnd);
+            // The rounded centre is kept here; the sketch point itself is left as it is.
+            dcpts[0] = Math.Round(_skptcenter.X, irnd);
+            dcpts[1] = Math.Round(_skptcenter.Y, irnd);
             dspts[0] = Math.Round(a.X, irnd);
             dspts[1] = Math.Round(a.Y, irnd);
             depts[0] = Math.Round(b.X, irnd);
@@ -132,8 +132,8 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         {
             while (index-- > 0)
             {
-                if (_skptcenter.X == ca[index]._skptcenter.X &&
-                    _skptcenter.Y == ca[index]._skptcenter.Y &&
+                if (dcpts[0] == ca[index].dcpts[0] &&
+                    dcpts[1] == ca[index].dcpts[1] &&
                     dspts[0] == ca[index].dspts[0] &&
                     dspts[1] == ca[index].dspts[1] &&
                     depts[0] == ca[index].depts[0] &&

@@ -88,13 +88,13 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 depts[0] = skp.X;
                 depts[1] = skp.Y;
                 depts[2] = 0;
-                _skptid1 = skp.GetID();
+                _skptid2 = skp.GetID();
 
                 skp = (ISketchPoint)pt.IGetEndPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
-                _skptid2 = skp.GetID();
+                _skptid1 = skp.GetID();
             }
             else
             {

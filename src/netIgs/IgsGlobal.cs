@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 
@@ -40,11 +42,11 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             {
                 case PType_.Integer:
                     // {0:D} has no effect on a string argument, so the value is written in its
-                    // default ToString form. Real output depends on the current culture's decimal
-                    // separator.
+                    // default ToString form. Reals are written in the invariant culture, so the
+                    // decimal separator is always '.'.
                     return string.Format("{0:D}{1}", Parameter.ToString(), Ending);
                 case PType_.Real:
-                    return string.Format("{0:D}{1}", Parameter.ToString(), Ending);
+                    return string.Format("{0:D}{1}", Convert.ToString(Parameter, CultureInfo.InvariantCulture), Ending);
                 case PType_.String:
                     // Hollerith form: length, 'H', text, then the ending, e.g. 7H igs 5.3 followed
                     // by a comma.

@@ -52,11 +52,12 @@ namespace PelroVan.Addin.swPwrPak.netIgs
 
         public igesMerge(List<string> file1)
         {
+            CultureInfo cul = CultureInfo.CurrentCulture;
             try
             {
                   // Sets the calling thread's culture to invariant so the int parsing and "D"
-                  // formatting of the fixed columns do not depend on the user's locale. The change
-                  // stays on the thread after construction.
+                  // formatting of the fixed columns do not depend on the user's locale. Merge does
+                  // the same, and both restore the caller's culture when they end.
                   Thread.CurrentThread.CurrentCulture =  CultureInfo.InvariantCulture ;
 
                 file1Lines = file1;
@@ -116,6 +117,10 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 Status = e.Message;
                 throw new Exception(Status);
             }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = cul;
+            }
         }
 
         public void Merge(string file2Name, bool fileType, int solidLevel, int wireframeLevel, int Color  )
@@ -128,8 +133,10 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             // Read errors happen before the try, so they leave Status and errorFlag unchanged and
             // propagate as the original exception.
             readFile(file2Name);
+            CultureInfo cul = CultureInfo.CurrentCulture;
             try
             {
+                Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
                 // Everything is re-read from file1Lines because updateFile replaces it with the
                 // merged result. A second Merge call therefore treats the previous merge as the
                 // first file, and its offsets are recomputed from that.
@@ -194,6 +201,10 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 Status = e.Message;
                 throw new Exception(Status);
             }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = cul;
+            }
         }
 
         private void addAll()
@@ -254,10 +265,11 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             }
             int ptr;
             // Columns 48 to 55 are shifted by directoryOffset only when they parse as an integer.
-            // A blank field fails TryParse and is copied unchanged along with the next 16 columns.
+            // A blank field fails TryParse and is copied unchanged along with the next 16 columns;
+            // a zero pointer means no transformation and stays zero.
             if (int.TryParse(oldDEline1.Substring(48, 8), out ptr))
             {
-                ptr += directoryOffset;
+                if (ptr > 0) { ptr += directoryOffset; }
                 // The first DE line gets sequence number directory1Count; the second line uses
                 // that number plus 1.
                 newDEline1 += string.Format("{0,8:D}", ptr) + oldDEline1.Substring(56, 16) + string.Format("D{0,7:D}", directory1Count);
@@ -434,20 +446,17 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                     break;
                 case 141:
                     newItems = list.Trim().TrimEnd(';').Split(',').Select(int.Parse).ToList();
-                    newItems[5] += directoryOffset;
-                    // Index 7 holds the number of pointers that follow from index 8. The two
-                    // pointers right after them are shifted, and index 10+n holds the second
-                    // count. With n = 2, pointers sit at 8 and 9, single pointers at 10 and 11,
-                    // and the second count at 12.
-                    for (int i = 0; i < newItems[7]; i++)
+                    newItems[3] += directoryOffset;
+                    // Index 3 points to the surface and index 4 counts the curves. Each curve from
+                    // index 5 holds a model space curve pointer, a sense flag, a count k and k
+                    // parameter space curve pointers, so with k = 2 the next curve starts 5 later.
+                    for (int c = 0, j = 5; c < newItems[4]; c++, j += 3 + newItems[j + 2])
                     {
-                        newItems[8 + i] += directoryOffset;
-                    }
-                    newItems[8 + newItems[7]] += directoryOffset;
-                    newItems[9 + newItems[7]] += directoryOffset;
-                    for (int i = 0; i < newItems[ 10 + newItems[7]]; i++)
-                    {
-                        newItems[11 + newItems[7] + i] += directoryOffset;
+                        newItems[j] += directoryOffset;
+                        for (int i = 0; i < newItems[j + 2]; i++)
+                        {
+                            newItems[j + 3 + i] += directoryOffset;
+                        }
                     }
                     formatPEline(newItems);
                     break;
@@ -550,7 +559,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                     break;
                 case 208:
                     newStrings = list.Trim().TrimEnd(';').Split(',').ToList();
-                    for (int i = 5; i < newStrings.Count; i++)
+                    // Index 5 points to the note and index 6 counts the leader pointers after it.
+                    newStrings[5] = (int.Parse(newStrings[5]) + directoryOffset).ToString();
+                    for (int i = 7; i < newStrings.Count; i++)
                     {
                         newStrings[i] = (int.Parse(newStrings[i]) + directoryOffset).ToString();
                     }

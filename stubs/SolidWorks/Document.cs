@@ -174,10 +174,12 @@ namespace SolidWorks.Stand_in
     {
         public string Path;
         public string ReferencedConfiguration { get; set; }
+        /// <summary>A suppressed component has no model loaded.</summary>
+        public bool Suppressed;
         public Application App;
         Document model;
         public string GetPathName() => Path;
         public object GetModelDoc() => GetModelDoc2();
-        public object GetModelDoc2() => model ?? (model = App.Load(Path));
+        public object GetModelDoc2() => Suppressed ? null : model ?? (model = App.Load(Path));
     }
 }

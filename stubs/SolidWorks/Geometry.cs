@@ -45,6 +45,8 @@ namespace SolidWorks.Stand_in
         public readonly double[] V;
         public Vector(double[] v) { V = (double[])v.Clone(); }
         public object ArrayData => V.Clone();
+        /// <summary>Rotated and scaled; a direction takes no translation.</summary>
+        public object MultiplyTransform(MathTransform Transform) => new Vector(((Transform)Transform).Rotate(V).Select(x => x * ((Transform)Transform).D[12]).ToArray());
         public object Normalise()
         {
             double l = Math.Sqrt(V.Sum(x => x * x));
@@ -59,12 +61,12 @@ namespace SolidWorks.Stand_in
         public object ArrayData => P.Clone();
         public IMathPoint MultiplyTransform(object Transform) => new Point(((Transform)Transform).Apply(P));
         public MathPoint IMultiplyTransform(MathTransform Transform) => new Point(((Transform)Transform).Apply(P));
-        public object ConvertToVector() => new Vector(P);
     }
 
     public class MathUtility : IMathUtility
     {
         public object CreatePoint(object ArrayDataIn) => new Point((double[])ArrayDataIn);
+        public object CreateVector(object ArrayDataIn) => new Vector((double[])ArrayDataIn);
         public MathTransform CreateTransform(object ArrayDataIn) => new Transform((double[])ArrayDataIn);
     }
 

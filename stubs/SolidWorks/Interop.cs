@@ -37,6 +37,7 @@ namespace SolidWorks.Interop.sldworks
     public interface IMathUtility
     {
         object CreatePoint(object ArrayDataIn);
+        object CreateVector(object ArrayDataIn);
         MathTransform CreateTransform(object ArrayDataIn);
     }
     public interface IMathTransform
@@ -50,12 +51,12 @@ namespace SolidWorks.Interop.sldworks
         object ArrayData { get; }
         IMathPoint MultiplyTransform(object Transform);
         MathPoint IMultiplyTransform(MathTransform Transform);
-        object ConvertToVector();
     }
     public interface MathPoint : IMathPoint { }
     public interface IMathVector
     {
         object ArrayData { get; }
+        object MultiplyTransform(MathTransform Transform);
         object Normalise();
     }
 

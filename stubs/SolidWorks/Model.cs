@@ -50,7 +50,7 @@ namespace SolidWorks.Stand_in
                 {
                     case "units":
                         UnitSystem = w[1] == "IPS" ? 3 : w[1] == "MKS" ? 2 : w[1].StartsWith("custom") ? 4 : 5;
-                        Length = w[1] == "custom-in" ? 3 : 0;
+                        Length = w[1] == "custom-in" ? 3 : w[1] == "custom-cm" ? 1 : 0;
                         break;
                     case "prop":
                         Properties[w[1]] = string.Join(" ", w.Skip(2));
@@ -107,7 +107,7 @@ namespace SolidWorks.Stand_in
                         Bodies.Add(body);
                         break;
                     case "component":
-                        Components.Add(new ComponentObj { App = app, Path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), w[1]), ReferencedConfiguration = w.Length > 2 ? w[2] : "Default" });
+                        Components.Add(new ComponentObj { App = app, Path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), w[1]), ReferencedConfiguration = w.Length > 2 ? w[2] : "Default", Suppressed = w.Contains("suppressed") });
                         break;
                     default:
                         throw new FormatException("Unknown model line: " + raw);
@@ -269,7 +269,7 @@ namespace SolidWorks.Stand_in
         {
             string file = Name.Replace('\\', '/');
             List<Body> visible = DocType == 2
-                ? Components.SelectMany(c => ((Document)c.GetModelDoc2()).Bodies).Where(b => b.Visible).ToList()
+                ? Components.Where(c => !c.Suppressed).SelectMany(c => ((Document)c.GetModelDoc2()).Bodies).Where(b => b.Visible).ToList()
                 : Bodies.Where(b => b.Visible).ToList();
             if (file.EndsWith(".igs", StringComparison.OrdinalIgnoreCase))
                 File.WriteAllLines(file, Iges.Write(GetTitle(), visible));
@@ -307,7 +307,7 @@ namespace SolidWorks.Stand_in
             foreach (Body b in Bodies)
                 sb.AppendLine($"  body {b.Name} {(b.Sheet ? "sheet" : "solid")}{(b.Visible ? "" : " hidden")}{(b.MaterialPropertyValues2 != null ? string.Format(Inv, " colour {0:0.###} {1:0.###} {2:0.###}", b.MaterialPropertyValues2[0], b.MaterialPropertyValues2[1], b.MaterialPropertyValues2[2]) : "")}");
             foreach (ComponentObj c in Components)
-                sb.AppendLine($"  component {System.IO.Path.GetFileName(c.Path)} {c.ReferencedConfiguration}");
+                sb.AppendLine($"  component {System.IO.Path.GetFileName(c.Path)} {c.ReferencedConfiguration}{(c.Suppressed ? " suppressed" : "")}");
             return sb.ToString();
         }
         #endregion

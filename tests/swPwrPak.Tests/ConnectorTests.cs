@@ -30,8 +30,8 @@ namespace swPwrPak.Tests
                 Assert.True(con.Is3D() && con.Hidden);
                 Assert.Equal(new[]
                 {
-                    "line (-0.002 0.011 0) (0 0.01 0.01)", "line (-0.002 -0.001 0) (0 0 0.01)",
-                    "line (0.022 -0.001 0) (0.02 0 0.01)", "line (0.022 0.011 0) (0.02 0.01 0.01)",
+                    "line (0.02 0 0.01) (0.022 -0.001 0)", "line (0.02 0.01 0.01) (0.022 0.011 0)",
+                    "line (0 0.01 0.01) (-0.002 0.011 0)", "line (0 0 0.01) (-0.002 -0.001 0)",
                 }, Lines(con));
                 Assert.Equal(8, con.Relations.Count);
                 Assert.Equal("Lines:\t    4", host.Addin.PageConnector.label1.Caption);
@@ -79,7 +79,7 @@ namespace swPwrPak.Tests
                 FeatureObj loft = doc.Features.Last();
                 Assert.Equal("BlendCut", loft.TypeName);
                 Assert.Equal("profiles Top-EDM, Bottom guides Con: Bottom--Top-0, Con: Bottom--Top-1, Con: Bottom--Top-2, Con: Bottom--Top-3", loft.Detail);
-                Assert.Equal("line (-0.002 0.011 0) (0 0.01 0.01)", Lines((SketchFeature)doc.Find("Con: Bottom--Top-0")).Single());
+                Assert.Equal("line (0.02 0 0.01) (0.022 -0.001 0)", Lines((SketchFeature)doc.Find("Con: Bottom--Top-0")).Single());
                 Assert.NotNull(doc.Find("Top-EDM"));
                 Assert.NotNull(doc.Find("Bottom-EDM"));
 

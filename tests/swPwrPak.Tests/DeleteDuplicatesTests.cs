@@ -34,9 +34,11 @@ namespace swPwrPak.Tests
             using (Host host = new Host())
             {
                 SketchFeature sketch = Pick(host, "ok",
-                    new[] { "sketch Sketch1 front 0", "line 0 0 0.02 0", "line 0 0 0.0200000004 0", "line 0 0 0.020001 0", "ellipse 0 0 0.02 0 0 0.01", "ellipse 0.0000000003 0 0.02 0 0 0.01" },
+                    new[] { "sketch Sketch1 front 0", "line 0 0 0.02 0", "line 0 0 0.0200000004 0", "line 0 0 0.020001 0", "ellipse 0.0000000003 0 0.02 0 0 0.01", "ellipse 0 0 0.02 0 0 0.01" },
                     "Line1", "Line2", "Line3", "Ellipse4", "Ellipse5");
                 Assert.Equal(new[] { "Line1", "Line3", "Ellipse4" }, sketch.Segments.Select(s => s.Name));
+                // Comparing leaves the kept ellipse where it was drawn.
+                Assert.Equal(0.0000000003, ((EllipseSeg)sketch.Segments[2]).Center.X);
             }
         }
 

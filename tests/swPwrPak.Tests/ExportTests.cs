@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using PelroVan.Addin.swPwrPak.netIgs;
 using SolidWorks.Stand_in;
 using Xunit;
@@ -47,19 +49,33 @@ namespace swPwrPak.Tests
         [Fact]
         public void PwrPkIgesHoldsSketchesSolidsAndPocketsOnTheirLevelsWithRenumberedPointers()
         {
-            using (Host host = new Host())
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                host.Run("open " + host.Model("Punch.SLDPRT", Punch), "run Export Components", "ok");
-                List<IgesEntity> entities = IgesFile.Read(Path.Combine(host.Dir, "Export", "Punch-PwrPk.igs"));
-                string Levels(int type) => string.Join(" ", entities.Where(e => e.Type == type).Select(e => e.Level).Distinct());
-                Assert.Equal("800", Levels(110).Split(' ')[0]);
-                Assert.Equal("800 600 610 100 110", Levels(110));
-                Assert.Equal("700 710 100 110", Levels(128));
-                Assert.Equal(new[] { 4, 3, 2, 3 }, new[] { 700, 600, 100, 110 }.Select(l => entities.First(e => e.Level == l && e.Type != 406).Color));
-                Dictionary<int, int> types = entities.ToDictionary(e => e.Sequence, e => e.Type);
-                foreach (IgesEntity curve in entities.Where(e => e.Type == 102))
-                    Assert.All(curve.Fields.Skip(2), f => Assert.Equal(110, types[int.Parse(f)]));
-                Assert.DoesNotContain(entities, e => e.Parameters.Contains("DNX"));
+                using (Host host = new Host())
+                {
+                    host.Run("open " + host.Model("Punch.SLDPRT", Punch), "run Export Components", "ok");
+                    Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
+                    List<IgesEntity> entities = IgesFile.Read(Path.Combine(host.Dir, "Export", "Punch-PwrPk.igs"));
+                    string Levels(int type) => string.Join(" ", entities.Where(e => e.Type == type).Select(e => e.Level).Distinct());
+                    Assert.Equal("800", Levels(110).Split(' ')[0]);
+                    Assert.Equal("800 600 610 100 110", Levels(110));
+                    Assert.Equal("700 710 100 110", Levels(128));
+                    Assert.Equal(new[] { 4, 3, 2, 3 }, new[] { 700, 600, 100, 110 }.Select(l => entities.First(e => e.Level == l && e.Type != 406).Color));
+                    Dictionary<int, int> types = entities.ToDictionary(e => e.Sequence, e => e.Type);
+                    foreach (IgesEntity curve in entities.Where(e => e.Type == 102))
+                        Assert.All(curve.Fields.Skip(2), f => Assert.Equal(110, types[int.Parse(f)]));
+                    Assert.DoesNotContain(entities, e => e.Parameters.Contains("DNX"));
+                    Assert.Contains(entities, e => e.Type == 406 && e.Parameters.EndsWith(",19HMill Pocket 1 [100];"));
+
+                    host.Run("open " + host.Model("Pin.SLDPRT", "units custom-cm", "sketch S-EDM front 0", "line 0 0 0.0254 0"), "run Export Components", "ok");
+                    Assert.Contains("110,0.,0.,0.,25.4,0.,0.;", File.ReadAllText(Path.Combine(host.Dir, "Export", "Pin-PwrPk.igs")));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
@@ -69,15 +85,19 @@ namespace swPwrPak.Tests
             using (Host host = new Host())
             {
                 host.Model("TS-AB-1234-Punch.SLDPRT", Punch);
-                host.Model("Plate.SLDPRT", "sketch Sketch1-EDM front 0", "line 0 0 0.01 0", "body Boss solid 0 0 0 0.01 0.01 0.01");
-                string die = host.Model("Die.SLDASM", "component TS-AB-1234-Punch.SLDPRT Default", "component Plate.SLDPRT Default", "component Plate.SLDPRT Default");
+                host.Model("Plate_PRev12.SLDPRT", "sketch Sketch1-EDM front 0", "line 0 0 0.01 0", "body Boss solid 0 0 0 0.01 0.01 0.01");
+                string die = host.Model("Die.SLDASM", "component TS-AB-1234-Punch.SLDPRT Default", "component Plate_PRev12.SLDPRT Default", "component Plate_PRev12.SLDPRT Default",
+                    "component Spare.SLDPRT Default suppressed");
                 host.Run("open " + die, "run Export Components");
-                Assert.Equal(2, host.Addin.PageExport.ComponentDataArray.Count);
+                Assert.Equal(3, host.Addin.PageExport.ComponentDataArray.Count);
+                List<int> ids = host.App.OpenPage.Controls.Select(c => c.Id).ToList();
+                Assert.Equal(ids.Count, ids.Distinct().Count());
                 host.Run("check 16 off", "check 19 on", "ok");
                 Assert.Equal(new[] { "Export/Punch/TS-AB-1234-Punch_Rev1-PwrPk-EDM.dxf", "Export/TS-AB-1234-Punch.x_t" }, Files(host));
 
-                host.Run("run Export Components", "check 5 off", "list 15 0", "check 6 on", "ok");
-                Assert.Contains("Export/Plate-Solids.igs", Files(host));
+                host.Run("run Export Components", "check 5 off", "list 21 0", "check 6 on", "check 8 on", "ok");
+                Assert.Contains("Export/Plate_PRev12-Solids.igs", Files(host));
+                Assert.Contains("Export/Plate/Plate_PRev12-PwrPk-EDM.igs", Files(host));
                 Assert.DoesNotContain("Export/TS-AB-1234-Punch-Solids.igs", Files(host));
             }
         }
@@ -112,7 +132,24 @@ namespace swPwrPak.Tests
                 Assert.Equal(2 * 24, merged.Count);
                 Assert.Equal(102, merged[4].Type);
                 Assert.Equal(merged[4].Fields.Skip(2).Select(f => int.Parse(f) + 48), merged[28].Fields.Skip(2).Select(int.Parse));
-                Assert.All(merged.Skip(24), e => Assert.Equal(new[] { 100, 5 }, new[] { e.Level, e.Color }));
+                Assert.All(merged.Skip(24), e => Assert.Equal(new[] { 100, 5, 0 }, new[] { e.Level, e.Color, e.Transform }));
+
+                // A boundary of one curve and a flag note with one leader in place of two lines.
+                List<string> pointers = new List<string>(first);
+                foreach (var entity in new[] { new { De = 5, Text = "141,1,1,9,1,5,2,1,7;" }, new { De = 7, Text = "208,0.,0.,0.,0.,12,1,5;" } })
+                {
+                    int de = pointers.FindIndex(l => l.EndsWith(string.Format("D{0,7}", entity.De)));
+                    int pe = pointers.FindIndex(l => l.Length >= 73 && l[72] == 'P' && int.Parse(l.Substring(64, 8)) == entity.De);
+                    pointers[de] = entity.Text.Substring(0, 3).PadLeft(8) + pointers[de].Substring(8);
+                    pointers[pe] = entity.Text.PadRight(64) + pointers[pe].Substring(64);
+                }
+                File.WriteAllLines(second, pointers);
+                merge = new igesMerge(new List<string>(first));
+                merge.Merge(second, false, 100, 100, 5);
+                merge.WriteFile(second);
+                merged = IgesFile.Read(second);
+                Assert.Equal("141,1,1,57,1,53,2,1,55;", merged[26].Parameters);
+                Assert.Equal("208,0.,0.,0.,0.,60,1,53;", merged[27].Parameters);
 
                 List<string> unsupported = new List<string>(first);
                 unsupported[unsupported.FindIndex(l => l.EndsWith("D      1"))] = "     132" + unsupported.First(l => l.EndsWith("D      1")).Substring(8);

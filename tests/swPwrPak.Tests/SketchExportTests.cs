@@ -1,5 +1,8 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using Microsoft.Win32;
 using Xunit;
 
 namespace swPwrPak.Tests
@@ -36,6 +39,7 @@ namespace swPwrPak.Tests
                 Assert.Single(entities, e => e.Type == 116);
                 Assert.Contains("Sketch Export", host.App.CommandGroups.Values.Single().Items.Select(i => i.Name));
                 Assert.Contains("Successfully Created", host.Output);
+                Assert.Equal(".igs", Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\PwrPk", "Export File Extension", null));
             }
         }
 
@@ -49,8 +53,8 @@ namespace swPwrPak.Tests
                 Assert.Equal(new[] { 10, 12, 12 }, lines.Select(l => l.Level));
                 Assert.Equal(new[] { 2, 4, 4 }, lines.Select(l => l.Color));
                 Assert.Equal(new[] { 0, 0, 4 }, lines.Select(l => l.LineFont));
-                Assert.Contains(entities, e => e.Type == 406 && e.Parameters.Contains("Cut1-Sketch1 [10]"));
-                Assert.Contains(entities, e => e.Type == 406 && e.Parameters.Contains("Cut1-Sketch2 [12]"));
+                Assert.Contains(entities, e => e.Type == 406 && e.Parameters.Contains("17HCut1-Sketch1 [10];"));
+                Assert.Contains(entities, e => e.Type == 406 && e.Parameters.Contains("17HCut1-Sketch2 [12];"));
             }
         }
     
@@ -67,16 +71,29 @@ namespace swPwrPak.Tests
         }
 
         [Fact]
-        public void IgesWritesMillimetresOrInchesAsThePartsUnitsSay()
+        public void IgesWritesMillimetresOrInchesAsThePartsUnitsSayAndLeavesTheUsersCulture()
         {
-            using (Host host = new Host())
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                string mm = File.ReadAllText(Export(host, "Bracket.SLDPRT", "mm.igs", "units MMGS", "sketch S-EDM front 0", "line 0 0 0.0254 0"));
-                string inch = File.ReadAllText(Export(host, "Bracket.SLDPRT", "in.igs", "units IPS", "sketch S-EDM front 0", "line 0 0 0.0254 0"));
-                Assert.Contains("2HMM", mm);
-                Assert.Contains("110,0.,0.,0.,25.4,0.,0.;", mm);
-                Assert.Contains("2HIN", inch);
-                Assert.Contains("110,0.,0.,0.,1.,0.,0.;", inch);
+                using (Host host = new Host())
+                {
+                    string mm = File.ReadAllText(Export(host, "Bracket.SLDPRT", "mm.igs", "units MMGS", "sketch S-EDM front 0", "line 0 0 0.0254 0"));
+                    string inch = File.ReadAllText(Export(host, "Bracket.SLDPRT", "in.igs", "units IPS", "sketch S-EDM front 0", "line 0 0 0.0254 0"));
+                    string cm = File.ReadAllText(Export(host, "Bracket.SLDPRT", "cm.igs", "units custom-cm", "sketch S-EDM front 0", "line 0 0 0.0254 0"));
+                    Assert.Contains("2HMM", mm);
+                    Assert.Contains("110,0.,0.,0.,25.4,0.,0.;", mm);
+                    Assert.Contains("2HIN", inch);
+                    Assert.Contains("110,0.,0.,0.,1.,0.,0.;", inch);
+                    Assert.Contains("2HMM", cm);
+                    Assert.Contains("110,0.,0.,0.,25.4,0.,0.;", cm);
+                    Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
@@ -107,6 +124,22 @@ namespace swPwrPak.Tests
                 File.WriteAllText(Path.Combine(folder, "Bracket_Rev1-PwrPk-EDM.dxf"), "");
                 host.Run("open " + host.Model("Bracket.SLDPRT", Bracket), "answer", "run Sketch Export");
                 Assert.Single(Directory.GetFiles(folder, "Bracket_Rev1a-PwrPk-EDM.*"));
+            }
+        }
+
+        [Fact]
+        public void WithoutAnExportFolderTheNameIsProposedBesideThePartAndItsRevisionRaisedThere()
+        {
+            using (Host host = new Host())
+            {
+                // The part's own folder is named like the part; its subfolder is not.
+                string folder = Path.Combine(host.Dir, "BracketJob");
+                Directory.CreateDirectory(Path.Combine(folder, "Old"));
+                File.WriteAllText(Path.Combine(folder, "Bracket_Rev1-PwrPk-EDM.igs"), "");
+                File.WriteAllText(Path.Combine(folder, "Bracket_Rev1-PwrPk-EDM.dxf"), "");
+                host.Run("open " + host.Model(Path.Combine("BracketJob", "Bracket.SLDPRT"), Bracket), "answer", "run Sketch Export");
+                Assert.Single(Directory.GetFiles(folder, "Bracket_Rev1a-PwrPk-EDM.*"));
+                Assert.Empty(Directory.GetFiles(Path.Combine(folder, "Old")));
             }
         }
 
@@ -145,6 +178,10 @@ namespace swPwrPak.Tests
                 string[] inch = Dxf(Export(host, "Bracket.SLDPRT", "in.dxf", "units IPS", "sketch S-EDM front 0", "line 0 0 0.0254 0"));
                 Assert.Equal("70=0", inch[System.Array.IndexOf(inch, "9=$MEASUREMENT") + 1]);
                 Assert.Contains("11=1", DxfEntities(inch, "LINE")[0]);
+                string[] cm = Dxf(Export(host, "Bracket.SLDPRT", "cm.dxf", "units custom-cm", "sketch S-EDM front 0", "line 0 0 0.0254 0"));
+                Assert.Equal("70=1", cm[System.Array.IndexOf(cm, "9=$MEASUREMENT") + 1]);
+                Assert.Contains("11=25.4", DxfEntities(cm, "LINE")[0]);
+                Assert.Equal(".dxf", Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\PwrPk", "Export File Extension", null));
             }
         }
 
@@ -156,6 +193,20 @@ namespace swPwrPak.Tests
                 string[][] arcs = DxfEntities(Dxf(Export(host, "Bracket.SLDPRT", "out.dxf", "sketch S-EDM top 0.005", "arc 0.01 0.02 0.02 0.02 0.01 0.03 ccw")), "ARC");
                 Assert.Equal(new[] { "10=-10", "20=-20", "30=5", "40=10", "210=0", "220=1", "230=0", "50=180", "51=-90" },
                     arcs.Single().Where(p => p.StartsWith("10=") || p.StartsWith("20=") || p.StartsWith("30=") || p.StartsWith("40=") || p.StartsWith("2") && p.Length > 4 && p[3] == '=' || p.StartsWith("50=") || p.StartsWith("51=")));
+            }
+        }
+
+        [Fact]
+        public void DxfCircleAndEllipseOnAPlaneFarFromTheOriginKeepTheirNormalCentreAxisAndHandle()
+        {
+            using (Host host = new Host())
+            {
+                string[] pairs = Dxf(Export(host, "Bracket.SLDPRT", "far.dxf", "sketch S-EDM front -1.5", "circle 0.01 0.02 0.005", "ellipse 0.03 0.02 0.05 0.02 0.03 0.03"));
+                string[] circle = DxfEntities(pairs, "CIRCLE").Single(), ellipse = DxfEntities(pairs, "ELLIPSE").Single();
+                string[] codes = { "10=", "20=", "30=", "11=", "21=", "31=", "40=", "230=" };
+                Assert.Equal(new[] { "10=10", "20=20", "30=-1500", "40=5" }, circle.Where(p => codes.Any(p.StartsWith)));
+                Assert.Equal(new[] { "10=30", "20=20", "30=-1500", "11=20", "21=0", "31=0", "40=0.5" }, ellipse.Where(p => codes.Any(p.StartsWith)));
+                Assert.Equal(2, new[] { circle, ellipse }.Select(e => e.Single(p => p.StartsWith("5="))).Distinct().Count());
             }
         }
     }

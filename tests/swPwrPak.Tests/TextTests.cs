@@ -11,7 +11,7 @@ namespace swPwrPak.Tests
             host.Model("Punch.SLDPRT", "prop PartNo P-100", "sketch Base front 0.01", "line 0 0 0.04 0", "line 0.04 0 0.04 0.01", "body Boss solid 0 0 0 0.04 0.01 0.01");
             host.Model("Die.SLDPRT", "prop PartNo D-200", "sketch Base top 0", "line 0 0 0.04 0", "line 0.04 0 0.04 0.01");
             host.Model("Plate.SLDPRT", "sketch Other front 0", "line 0 0 0.04 0");
-            string tool = host.Model("Tool.SLDASM", "component Punch.SLDPRT Default", "component Die.SLDPRT Default", "component Plate.SLDPRT Default");
+            string tool = host.Model("Tool.SLDASM", "component Punch.SLDPRT Default", "component Die.SLDPRT Default", "component Plate.SLDPRT Default", "component Spare.SLDPRT Default suppressed");
             host.Run("open " + tool, "run Add Component Text");
             host.Run(lines);
             host.Run("ok");
@@ -26,7 +26,7 @@ namespace swPwrPak.Tests
             using (Host host = new Host())
             {
                 Document[] parts = Tool(host, "text 3 ABC-123", "select 11 Punch/Base/Line2", "answer DejaVu Sans 14 Bold", "press 15");
-                Assert.Equal(new[] { "Die", "Plate", "Punch" }, host.Addin.PageText.ComponentDataArray.Cast<PelroVan.Addin.swPwrPak.zalviniaComponentData>().Select(c => System.IO.Path.GetFileName(c.CpName)));
+                Assert.Equal(new[] { "Die", "Plate", "Punch", "Spare" }, host.Addin.PageText.ComponentDataArray.Cast<PelroVan.Addin.swPwrPak.zalviniaComponentData>().Select(c => System.IO.Path.GetFileName(c.CpName)));
                 foreach (Document part in parts.Take(2))
                 {
                     TextSeg text = Text(part);

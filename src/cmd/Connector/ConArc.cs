@@ -52,10 +52,10 @@ namespace PelroVan.Addin.swPwrPak.cmd.Connector
 			{
 				sktpt = swArc.IGetStartPoint2();
 				depts[0] = sktpt.X; depts[1] = sktpt.Y; dspts[2] = 0.0d;
-				_skptid1 = sktpt.GetID();
+				_skptid2 = sktpt.GetID();
 				sktpt = swArc.IGetEndPoint2();
 				dspts[0] = sktpt.X; dspts[1] = sktpt.Y; depts[2] = 0.0d;
-				_skptid2 = sktpt.GetID();
+				_skptid1 = sktpt.GetID();
 			}
 			else
 			{
