@@ -202,7 +202,7 @@ namespace PelroVan.Addin.swPwrPak
                         // Strips revision tags and the Surf/EDM/Tuned suffixes so every revision
                         // of a part shares one subfolder. For example, "Bracket_Rev2a" gives
                         // "Bracket".
-                        string dirName = Regex.Replace(PartName, @"\w{2}.\w{2}.\d{4}.|[-._ ]PRev\d{1}\w{0,}|[-._ ]Rev\d{1,}\w{0,}|.Surf|.EDM|.Tuned", "");
+                        string dirName = Regex.Replace(PartName, PwrPk.GetPartNameRE, "");
                         exportPath = exportPath + dirName + @"\";
                         Directory.CreateDirectory(exportPath);
                     }

@@ -46,7 +46,11 @@ namespace SolidWorks.Stand_in
         public Vector(double[] v) { V = (double[])v.Clone(); }
         public object ArrayData => V.Clone();
         /// <summary>Rotated and scaled; a direction takes no translation.</summary>
-        public object MultiplyTransform(MathTransform Transform) => new Vector(((Transform)Transform).Rotate(V).Select(x => x * ((Transform)Transform).D[12]).ToArray());
+        public object MultiplyTransform(MathTransform Transform)
+        {
+            Transform t = (Transform)Transform;
+            return new Vector(t.Rotate(V).Select(x => x * t.D[12]).ToArray());
+        }
         public object Normalise()
         {
             double l = Math.Sqrt(V.Sum(x => x * x));
