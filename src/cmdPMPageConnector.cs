@@ -96,7 +96,7 @@ namespace PelroVan.Addin.swPwrPak {
         /// </summary>
         public cmdPMPageConnector(SwAddin addin) {
             userAddin = addin;
-            iSwApp = (ISldWorks)userAddin.SwApp;
+            iSwApp = userAddin.SwApp;
             CreatePropertyManagerPage();
             // The helper is built after the page exists, and built again in Show. The instance
             // made here is replaced the first time the page is shown.
@@ -116,7 +116,7 @@ namespace PelroVan.Addin.swPwrPak {
             // The handler goes to SolidWorks with the page, so page events are routed to
             // PMPHandlercmdConnector. errors starts at -1, so a status the call never writes still
             // fails the Okay check.
-            swPropertyPage = (IPropertyManagerPage2)iSwApp.CreatePropertyManagerPage("Create 3D Connectors", (int)options,
+            swPropertyPage = (IPropertyManagerPage2)iSwApp.CreatePropertyManagerPage("Create 3D Connectors", options,
                     handlercmdConnector, ref errors);
             // Controls are added only when the page was created and the status is
             // swPropertyManagerPage_Okay. If creation fails, every group, selection box, label and
@@ -184,25 +184,25 @@ namespace PelroVan.Addin.swPwrPak {
             short align;
             int options;
 
-            options = label6ID;
+            options = (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded;
             group1 = (IPropertyManagerPageGroup)swPropertyPage.AddGroupBox(group1ID, "Sketch 1", options);
 
-            options = label6ID;
+            options = (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded;
             group2 = (IPropertyManagerPageGroup)swPropertyPage.AddGroupBox(group2ID, "Sketch 2", options);
 
-            options = label6ID;
+            options = (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded;
             group3 = (IPropertyManagerPageGroup)swPropertyPage.AddGroupBox(group3ID, "Loft Type", options);
 
-            options = label6ID;
+            options = (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | (int)swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded;
             group4 = (IPropertyManagerPageGroup)swPropertyPage.AddGroupBox(group4ID, "Mark for Export -EDM", options);
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Selectionbox;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            selectionbox1 = (IPropertyManagerPageSelectionbox)group1.AddControl(selectionbox1ID, (short)controlType, "Select Sketch 1", (short)align,
-                (int)options, "Select Sketch 1");
+            selectionbox1 = (IPropertyManagerPageSelectionbox)group1.AddControl(selectionbox1ID, controlType, "Select Sketch 1", align,
+                options, "Select Sketch 1");
             if (selectionbox1 != null) {
-                selectionbox1.Height = label6ID;
+                selectionbox1.Height = 12;
                 // Each box accepts exactly one sketch and will not share it with the other box.
                 // This keeps Sketch 1 and Sketch 2 as two distinct selections.
                 selectionbox1.AllowMultipleSelectOfSameEntity = false;
@@ -219,8 +219,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label1 = (IPropertyManagerPageLabel)group1.AddControl(label1ID, (short)controlType, "", (short)align,
-                (int)options, "# of Line Entities in Sketch 1");
+            label1 = (IPropertyManagerPageLabel)group1.AddControl(label1ID, controlType, "", align,
+                options, "# of Line Entities in Sketch 1");
             if (label1 != null) {
                 label1.Style = (int)swPropertyManagerPageLabelStyle_e.swPropertyManagerPageLabel_Sunken;
                 label1.Caption = "Lines:";
@@ -229,8 +229,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label2 = (IPropertyManagerPageLabel)group1.AddControl(label2ID, (short)controlType, "", (short)align,
-                (int)options, "# Arcs Entities in Sketch 1");
+            label2 = (IPropertyManagerPageLabel)group1.AddControl(label2ID, controlType, "", align,
+                options, "# Arcs Entities in Sketch 1");
             if (label2 != null) {
                 label2.Style = (int)swPropertyManagerPageLabelStyle_e.swPropertyManagerPageLabel_Sunken;
                 label2.Caption = "Arcs:";
@@ -239,8 +239,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label3 = (IPropertyManagerPageLabel)group1.AddControl(label3ID, (short)controlType, "", (short)align,
-                (int)options, "# Spline Entities in Sketch 1");
+            label3 = (IPropertyManagerPageLabel)group1.AddControl(label3ID, controlType, "", align,
+                options, "# Spline Entities in Sketch 1");
             if (label3 != null) {
                 label3.Style = (int)swPropertyManagerPageLabelStyle_e.swPropertyManagerPageLabel_Sunken;
                 label3.Caption = "Splines:";
@@ -249,8 +249,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label4 = (IPropertyManagerPageLabel)group1.AddControl(label4ID, (short)controlType, "", (short)align,
-                (int)options, "Total # Entities in Sketch 2");
+            label4 = (IPropertyManagerPageLabel)group1.AddControl(label4ID, controlType, "", align,
+                options, "Total # Entities in Sketch 2");
             if (label4 != null) {
                 label4.Style = (int)swPropertyManagerPageLabelStyle_e.swPropertyManagerPageLabel_Sunken;
                 label4.Caption = "Total:";
@@ -259,8 +259,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label5 = (IPropertyManagerPageLabel)group1.AddControl(label5ID, (short)controlType, "", (short)align,
-                (int)options, "Check Sketch for Loft");
+            label5 = (IPropertyManagerPageLabel)group1.AddControl(label5ID, controlType, "", align,
+                options, "Check Sketch for Loft");
             if (label5 != null) {
                 label5.Style = (int)swPropertyManagerPageLabelStyle_e.swPropertyManagerPageLabel_Sunken;
                 label5.Caption = "Check:";
@@ -269,10 +269,10 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Selectionbox;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            selectionbox2 = (IPropertyManagerPageSelectionbox)group2.AddControl(selectionbox2ID, (short)controlType, "Select Sketch 2", (short)align,
-                (int)options, "Select Sketch 2");
+            selectionbox2 = (IPropertyManagerPageSelectionbox)group2.AddControl(selectionbox2ID, controlType, "Select Sketch 2", align,
+                options, "Select Sketch 2");
             if (selectionbox2 != null) {
-                selectionbox2.Height = label6ID;
+                selectionbox2.Height = 12;
                 // The rules match selectionbox1: one sketch only, and it cannot also be selected
                 // in the Sketch 1 box.
                 selectionbox2.AllowMultipleSelectOfSameEntity = false;
@@ -285,8 +285,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label6 = (IPropertyManagerPageLabel)group2.AddControl(label6ID, (short)controlType, "", (short)align,
-                (int)options, "# of Line Entities in Sketch 2");
+            label6 = (IPropertyManagerPageLabel)group2.AddControl(label6ID, controlType, "", align,
+                options, "# of Line Entities in Sketch 2");
             if (label6 != null) {
                 label6.Caption = "Lines:";
             }
@@ -294,8 +294,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label7 = (IPropertyManagerPageLabel)group2.AddControl(label7ID, (short)controlType, "", (short)align,
-                (int)options, "# Arcs Entities in Sketch 2");
+            label7 = (IPropertyManagerPageLabel)group2.AddControl(label7ID, controlType, "", align,
+                options, "# Arcs Entities in Sketch 2");
             if (label7 != null) {
                 label7.Caption = "Arcs:";
             }
@@ -303,8 +303,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label8 = (IPropertyManagerPageLabel)group2.AddControl(label8ID, (short)controlType, "", (short)align,
-                (int)options, "# Spline Entities in Sketch 2");
+            label8 = (IPropertyManagerPageLabel)group2.AddControl(label8ID, controlType, "", align,
+                options, "# Spline Entities in Sketch 2");
             if (label8 != null) {
                 label8.Caption = "Splines:";
             }
@@ -312,8 +312,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label9 = (IPropertyManagerPageLabel)group2.AddControl(label9ID, (short)controlType, "", (short)align,
-                (int)options, "Total # Entities in Sketch 2");
+            label9 = (IPropertyManagerPageLabel)group2.AddControl(label9ID, controlType, "", align,
+                options, "Total # Entities in Sketch 2");
             if (label9 != null) {
                 label9.Caption = "Total:";
             }
@@ -321,8 +321,8 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Label;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            label10 = (IPropertyManagerPageLabel)group2.AddControl(label10ID, (short)controlType, "", (short)align,
-                (int)options, "Check Sketch for Loft");
+            label10 = (IPropertyManagerPageLabel)group2.AddControl(label10ID, controlType, "", align,
+                options, "Check Sketch for Loft");
             if (label10 != null) {
                 label10.Caption = "Check:";
             }
@@ -332,22 +332,22 @@ namespace PelroVan.Addin.swPwrPak {
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            checkbox1 = (IPropertyManagerPageCheckbox)group3.AddControl(checkbox1ID, (short)controlType, "Cut Loft", (short)align,
-                (int)options, "Check to Create a Cut Loft");
+            checkbox1 = (IPropertyManagerPageCheckbox)group3.AddControl(checkbox1ID, controlType, "Cut Loft", align,
+                options, "Check to Create a Cut Loft");
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
-            checkbox2 = (IPropertyManagerPageCheckbox)group3.AddControl(checkbox2ID, (short)controlType, "Extrude Loft", (short)align,
-                (int)options, "Check to Create a Cut Loft");
+            checkbox2 = (IPropertyManagerPageCheckbox)group3.AddControl(checkbox2ID, controlType, "Extrude Loft", align,
+                options, "Check to Create a Cut Loft");
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)swAddControlOptions_e.swControlOptions_Visible | (int)swAddControlOptions_e.swControlOptions_Enabled;
             // This checkbox drives renaming of both selected sketches and the new 3D sketch, so
             // they can be picked up by CAM export.
-            checkbox3 = (IPropertyManagerPageCheckbox)group4.AddControl(checkbox3ID, (short)controlType, "Mark -EDM", (short)align,
-                (int)options, "Rename each Selected Sketch and the new 3D Sketch for CAM Export");
+            checkbox3 = (IPropertyManagerPageCheckbox)group4.AddControl(checkbox3ID, controlType, "Mark -EDM", align,
+                options, "Rename each Selected Sketch and the new 3D Sketch for CAM Export");
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible
                                     | swAddControlOptions_e.swControlOptions_Enabled);
             this.selectionbox1 = (IPropertyManagerPageSelectionbox)this.group1.AddControl(selectionbox1ID,
-                                                (short)controlType, 
+                                                controlType, 
                                                 "Delete", 
                                                 align, 
                                                 options, 

@@ -108,7 +108,7 @@ namespace PelroVan.Addin.swPwrPak
         public cmdPMPageExport(SwAddin addin)
         {
             userAddin = addin;
-            iSwApp = (ISldWorks)userAddin.SwApp;
+            iSwApp = userAddin.SwApp;
             this.CreatePropertyManagerPage();
         }
 
@@ -208,19 +208,19 @@ namespace PelroVan.Addin.swPwrPak
             // Groups appear on the page in the order they are added, so moving these calls
             // reorders the page. The controls added to each group later follow their own call
             // order within that group.
-            this.group1 = this.swPropertyPage.AddGroupBox((short)group1ID, "Components", (int)options);
+            this.group1 = this.swPropertyPage.AddGroupBox(group1ID, "Components", options);
             options = (int)(swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded);
 
 
-            this.group2 = this.swPropertyPage.AddGroupBox((short)group2ID, "Part Export Type", (int)options);
+            this.group2 = this.swPropertyPage.AddGroupBox(group2ID, "Part Export Type", options);
             options = (int)(swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded);
 
 
-            this.group3 = this.swPropertyPage.AddGroupBox((short)group3ID, "Assembly Models", (int)options);
+            this.group3 = this.swPropertyPage.AddGroupBox(group3ID, "Assembly Models", options);
             options = (int)(swAddGroupBoxOptions_e.swGroupBoxOptions_Visible | swAddGroupBoxOptions_e.swGroupBoxOptions_Expanded);
 
 
-            this.group4 = this.swPropertyPage.AddGroupBox((short)group4ID, "Auto Name Mode", (int)options);
+            this.group4 = this.swPropertyPage.AddGroupBox(group4ID, "Auto Name Mode", options);
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Listbox;
             align = (short)swPropertyManagerPageControlLeftAlign_e.swControlAlign_LeftEdge;
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
@@ -228,8 +228,8 @@ namespace PelroVan.Addin.swPwrPak
 
             // The list box is the only control checked for null after creation. The checkboxes
             // below are used directly.
-            this.list1 = (IPropertyManagerPageListbox)this.group1.AddControl((short)list1ID, (short)controlType, "Components",
-                (short)align, (int)options, "Select the components which will receive text");
+            this.list1 = (IPropertyManagerPageListbox)this.group1.AddControl(list1ID, controlType, "Components",
+                align, options, "Select the components which will receive text");
             if (list1 != null)
             {
                 list1.Height = 100;
@@ -243,8 +243,8 @@ namespace PelroVan.Addin.swPwrPak
                                     swAddControlOptions_e.swControlOptions_SmallGapAbove);
 
             // Select All starts checked, so by default every listed component is included.
-            this.checkbox2 = (IPropertyManagerPageCheckbox)this.group1.AddControl((short)checkbox2ID, (short)controlType, "Select All",
-                (short)align, (int)options, "Check to Include All Listed Components");
+            this.checkbox2 = (IPropertyManagerPageCheckbox)this.group1.AddControl(checkbox2ID, controlType, "Select All",
+                align, options, "Check to Include All Listed Components");
             checkbox2.Checked = true;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -252,8 +252,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox3 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox3ID, (short)controlType, "Solids IGS",
-                (short)align, (int)options, "Export Solid Bodies to IGS File");
+            this.checkbox3 = (IPropertyManagerPageCheckbox)this.group2.AddControl(checkbox3ID, controlType, "Solids IGS",
+                align, options, "Export Solid Bodies to IGS File");
             checkbox3.Checked = false;
 
 
@@ -262,8 +262,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox4 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox4ID, (short)controlType, "Surfaces IGS",
-                (short)align, (int)options, "Export Surface Bodies to IGS File");
+            this.checkbox4 = (IPropertyManagerPageCheckbox)this.group2.AddControl(checkbox4ID, controlType, "Surfaces IGS",
+                align, options, "Export Surface Bodies to IGS File");
             checkbox4.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -271,8 +271,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox5 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox5ID, (short)controlType, "Lines and Arcs IGS",
-                (short)align, (int)options, "Export Lines & Arcs to IGS File");
+            this.checkbox5 = (IPropertyManagerPageCheckbox)this.group2.AddControl(checkbox5ID, controlType, "Lines and Arcs IGS",
+                align, options, "Export Lines & Arcs to IGS File");
             checkbox5.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -280,8 +280,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox12 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox12ID, (short)controlType, "Lines and Arcs DXF",
-                (short)align, (int)options, "Export Lines & Arcs to DXF File");
+            this.checkbox12 = (IPropertyManagerPageCheckbox)this.group2.AddControl(checkbox12ID, controlType, "Lines and Arcs DXF",
+                align, options, "Export Lines & Arcs to DXF File");
             checkbox12.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -289,8 +289,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox13 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox13ID, (short)controlType, "PwrPk IGS",
-                (short)align, (int)options, "Export All Types to a Single IGS File");
+            this.checkbox13 = (IPropertyManagerPageCheckbox)this.group2.AddControl(checkbox13ID, controlType, "PwrPk IGS",
+                align, options, "Export All Types to a Single IGS File");
             checkbox13.Checked = true;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -298,8 +298,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox16 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox16ID, (short)controlType, "TS - Parasolid / DXF",
-                (short)align, (int)options, "Export a Parasolid and DXF File for each");
+            this.checkbox16 = (IPropertyManagerPageCheckbox)this.group2.AddControl(checkbox16ID, controlType, "TS - Parasolid / DXF",
+                align, options, "Export a Parasolid and DXF File for each");
             checkbox16.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -308,8 +308,8 @@ namespace PelroVan.Addin.swPwrPak
             // added to the page but does not show until those flags are set on it elsewhere.
             options = 0;
 
-            this.checkbox6 = (IPropertyManagerPageCheckbox)this.group2.AddControl((short)checkbox6ID, (short)controlType, "Merge All",
-                (short)align, (int)options, "Merge all Types in one IGS File on different Layers");
+            this.checkbox6 = (IPropertyManagerPageCheckbox)this.group2.AddControl(checkbox6ID, controlType, "Merge All",
+                align, options, "Merge all Types in one IGS File on different Layers");
             checkbox6.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -317,8 +317,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox9 = (IPropertyManagerPageCheckbox)this.group3.AddControl((short)checkbox9ID, (short)controlType, "Export 3D PDF",
-                (short)align, (int)options, "Export an Assembly 3D Model to an Adobe pdf file");
+            this.checkbox9 = (IPropertyManagerPageCheckbox)this.group3.AddControl(checkbox9ID, controlType, "Export 3D PDF",
+                align, options, "Export an Assembly 3D Model to an Adobe pdf file");
             checkbox9.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -326,8 +326,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox10 = (IPropertyManagerPageCheckbox)this.group3.AddControl((short)checkbox10ID, (short)controlType, "Export 3D Model (SAT)",
-                (short)align, (int)options, "Export an Assembly 3D Model to an ACIS file");
+            this.checkbox10 = (IPropertyManagerPageCheckbox)this.group3.AddControl(checkbox10ID, controlType, "Export 3D Model (SAT)",
+                align, options, "Export an Assembly 3D Model to an ACIS file");
             checkbox10.Checked = false;
 
 
@@ -336,8 +336,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox11 = (IPropertyManagerPageCheckbox)this.group3.AddControl((short)checkbox11ID, (short)controlType, "Export 3D Model (Parasolid)",
-                (short)align, (int)options, "Export an Assembly 3D Model to an Parasolid file");
+            this.checkbox11 = (IPropertyManagerPageCheckbox)this.group3.AddControl(checkbox11ID, controlType, "Export 3D Model (Parasolid)",
+                align, options, "Export an Assembly 3D Model to an Parasolid file");
             checkbox11.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -345,8 +345,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox14 = (IPropertyManagerPageCheckbox)this.group3.AddControl((short)checkbox14ID, (short)controlType, "Export 3D Model (IGES)",
-                (short)align, (int)options, "Export an Assembly 3D Model to an IGS file");
+            this.checkbox14 = (IPropertyManagerPageCheckbox)this.group3.AddControl(checkbox14ID, controlType, "Export 3D Model (IGES)",
+                align, options, "Export an Assembly 3D Model to an IGS file");
             checkbox14.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -354,8 +354,8 @@ namespace PelroVan.Addin.swPwrPak
             options = (int)(swAddControlOptions_e.swControlOptions_Visible |
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
-            this.checkbox15 = (IPropertyManagerPageCheckbox)this.group3.AddControl((short)checkbox15ID, (short)controlType, "Export Marked Sketches (IGES)",
-                (short)align, (int)options, "Export Assembly Marked Sketeches to an IGS file");
+            this.checkbox15 = (IPropertyManagerPageCheckbox)this.group3.AddControl(checkbox15ID, controlType, "Export Marked Sketches (IGES)",
+                align, options, "Export Assembly Marked Sketeches to an IGS file");
             checkbox15.Checked = false;
 
             controlType = (short)swPropertyManagerPageControlType_e.swControlType_Checkbox;
@@ -364,8 +364,8 @@ namespace PelroVan.Addin.swPwrPak
                                     swAddControlOptions_e.swControlOptions_Enabled);
 
             // Auto naming starts checked, in line with the cmdAuto default of true in ClearAll.
-            this.checkbox1 = (IPropertyManagerPageCheckbox)this.group4.AddControl((short)checkbox1ID, (short)controlType, "Auto File Name and Revision",
-                (short)align, (int)options, "Automatically Determine File Names and Revision Level");
+            this.checkbox1 = (IPropertyManagerPageCheckbox)this.group4.AddControl(checkbox1ID, controlType, "Auto File Name and Revision",
+                align, options, "Automatically Determine File Names and Revision Level");
             checkbox1.Checked = true;
 
 
@@ -376,8 +376,8 @@ namespace PelroVan.Addin.swPwrPak
 
             // This box starts checked, while ClearAll sets cmdUseSubDirectories to false. The
             // field only matches the box once the handler reads the box.
-            this.checkbox7 = (IPropertyManagerPageCheckbox)this.group4.AddControl((short)checkbox7ID, (short)controlType, "Use Sub Directories",
-                (short)align, (int)options, "Automatically Determine File Locations in Export Folder based on Part Name");
+            this.checkbox7 = (IPropertyManagerPageCheckbox)this.group4.AddControl(checkbox7ID, controlType, "Use Sub Directories",
+                align, options, "Automatically Determine File Locations in Export Folder based on Part Name");
             checkbox7.Checked = true;
 
 

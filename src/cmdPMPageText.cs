@@ -298,24 +298,24 @@ namespace PelroVan.Addin.swPwrPak
         /// </summary>
         protected void CreatePropertyManagerPage()
         {
-            // Options is passed by reference and receives the error code from
+            // errors is passed by reference and receives the error code from
             // CreatePropertyManagerPage. It starts at -1 so that a call which never writes it
-            // still fails the zero test below.
-            int Options = -1, ResponseItem = 3;
+            // still fails the Okay test below.
+            int errors = -1, options = (int)(swPropertyManagerPageOptions_e.swPropertyManagerOptions_OkayButton | swPropertyManagerPageOptions_e.swPropertyManagerOptions_CancelButton);
 
             // The handler is created before the page because it is passed into
             // CreatePropertyManagerPage and receives the page's events.
             handlercmdText  = new PMPHandlercmdText(userAddin);
             swPropertyPage  = (IPropertyManagerPage2)
                 iSwApp.CreatePropertyManagerPage("Add Component Text",
-                                                 ResponseItem,
+                                                 options,
                                                  handlercmdText,
-                                                 ref Options);
+                                                 ref errors);
 
             // Controls are added only when the page was created and the error code returned
-            // through Options is zero. On any other result the page has no controls, so list1,
+            // through errors is Okay. On any other result the page has no controls, so list1,
             // num2 and the other control fields stay null.
-            if (swPropertyPage != null && Options == 0)
+            if (swPropertyPage != null && errors == (int)swPropertyManagerPageStatus_e.swPropertyManagerPage_Okay)
             {
                 try
                 {
