@@ -34,7 +34,7 @@ namespace PelroVan.Addin.swPwrPak
             exportPartName = sPart;
             // Level 810 marks a four-axis EDM cut, 800 everything else; the earlier zero is
             // overwritten.
-            exportLevelNumber = Edm4AxisCut ? 810 : 800;
+            exportLevelNumber = Edm4AxisCut ? PwrPk.MC_EDM_Level4Axis : PwrPk.MC_EDM_Level2Axis;
             swTF = swSk.ModelToSketchTransform;
             // Must run after swTF is set, and before SetColor, which reads the result.
             bIsIdentityTransform = CheckIfIdentity();
@@ -54,11 +54,11 @@ namespace PelroVan.Addin.swPwrPak
         private int SetColor()
         {
             if (bIs3D)
-                return 8;
+                return PwrPk.MC_ColorConnector;
             if (bIsIdentityTransform && swTF.ArrayData[11] == 0)
-                return 2;
+                return PwrPk.MC_ColorUp;
             else
-                return 4;
+                return PwrPk.MC_ColorDown;
         }
         private bool CheckIfIdentity()
         {

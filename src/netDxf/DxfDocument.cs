@@ -714,7 +714,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             // Points and lines keep world coordinates, while arcs, circles and ellipses go through
             // TransformOCSScalePoint.
             start = Transform3DScalePoint(swskpt, sk.Transform);
-            shapes.Point line = new shapes.Point(new Vector3d(start, 8));
+            shapes.Point line = new shapes.Point(new Vector3d(start, PwrPk.DxfRounding));
             line.Layer = level;
             line.Color = sk.dxfColor;
 
@@ -731,7 +731,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             ISketchPoint tend = swsktemp.IGetEndPoint2();
             start = Transform3DScalePoint(tstart, sk.Transform);
             end = Transform3DScalePoint(tend, sk.Transform);
-            shapes.Line line = new shapes.Line(new Vector3d(start, 8), new Vector3d(end, 8));
+            shapes.Line line = new shapes.Line(new Vector3d(start, PwrPk.DxfRounding), new Vector3d(end, PwrPk.DxfRounding));
             line.Layer = level;
             line.Color = sk.dxfColor;
             if (Construction)
@@ -776,16 +776,16 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             double dy = start[1] - center[1];
             // Atan2 gives -180..180, so angles can be negative. For example, start (10,0) and end
             // (0,10) around an origin centre give 0 and 90.
-            double startangle = System.Math.Round(System.Math.Atan2(dy, dx) * 180.0 / System.Math.PI, 8);
+            double startangle = System.Math.Round(System.Math.Atan2(dy, dx) * 180.0 / System.Math.PI, PwrPk.DxfRounding);
             dx = end[0] - center[0];
 
             dy = end[1] - center[1];
-            double endangle = System.Math.Round(System.Math.Atan2(dy, dx) * 180.0 / System.Math.PI, 8);
-            double radius = System.Math.Round(swsktemp.GetRadius() * UnitScaleFactor, 8);
+            double endangle = System.Math.Round(System.Math.Atan2(dy, dx) * 180.0 / System.Math.PI, PwrPk.DxfRounding);
+            double radius = System.Math.Round(swsktemp.GetRadius() * UnitScaleFactor, PwrPk.DxfRounding);
             // The arc normal is the sketch Z axis in model space, and it is what the OCS centre
             // and angles refer to.
             Vector3d Normal = Transform3DVector(Vector3d.UnitZ, sk.Transform);
-            shapes.Arc a = new shapes.Arc(new Vector3d(center, 8), radius, startangle, endangle);
+            shapes.Arc a = new shapes.Arc(new Vector3d(center, PwrPk.DxfRounding), radius, startangle, endangle);
             a.Layer = level;
             a.Color = sk.dxfColor;
             if (Construction)
@@ -871,9 +871,9 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             double[] swsktrfpoint = ((MathPoint)swMath.CreatePoint(point)).IMultiplyTransform(swsktrf).ArrayData as double[];
             Vector3d Normal = Transform3DVector(Vector3d.UnitZ, swsktrf);
 			double[] pt = MathHelper.Transform(new Vector3d(swsktrfpoint[0], swsktrfpoint[1], swsktrfpoint[2]), Normal, MathHelper.CoordinateSystem.World, MathHelper.CoordinateSystem.Object).ToArray();
-            pt[0] = System.Math.Round(pt[0], 8);
-            pt[1] = System.Math.Round(pt[1], 8);
-            pt[2] = System.Math.Round(pt[2], 8);
+            pt[0] = System.Math.Round(pt[0], PwrPk.DxfRounding);
+            pt[1] = System.Math.Round(pt[1], PwrPk.DxfRounding);
+            pt[2] = System.Math.Round(pt[2], PwrPk.DxfRounding);
             pt[0] = pt[0] * UnitScaleFactor;
             pt[1] = pt[1] * UnitScaleFactor;
             pt[2] = pt[2] * UnitScaleFactor;
@@ -998,7 +998,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
 				}
 
                 Vector3d Normal = Transform3DVector(Vector3d.UnitZ, sk.Transform);
-                shapes.Ellipse a = new shapes.Ellipse(new Vector3d(center, 8));
+                shapes.Ellipse a = new shapes.Ellipse(new Vector3d(center, PwrPk.DxfRounding));
                 // Holds the minor to major ratio, e.g. 40 / 60 gives about 0.667.
                 a.Eccentricity = minorAxis / majorAxis;
             // Equal start and end points mean a closed ellipse, which is written as 0 to 360.
@@ -1077,8 +1077,8 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                 {
                     endangle = Math.PI * 2 + endangle;
                 }
-                a.StartAngle = System.Math.Round(startangle * (180.0 / System.Math.PI), 8);
-                a.EndAngle = System.Math.Round(endangle * (180.0 / System.Math.PI), 8);
+                a.StartAngle = System.Math.Round(startangle * (180.0 / System.Math.PI), PwrPk.DxfRounding);
+                a.EndAngle = System.Math.Round(endangle * (180.0 / System.Math.PI), PwrPk.DxfRounding);
             }
             a.MajorAxis = new Vector3d(major);
             a.Layer = level;
@@ -1105,9 +1105,9 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             double[] center = TransformOCSScalePoint(tcenter, sk.Transform);
             // The radius is scaled like the coordinates and rounded to 8 places after scaling,
             // e.g. 0.0125 m gives 12.5 mm.
-            double radius = System.Math.Round(swatemp.GetRadius() * UnitScaleFactor, 8);
+            double radius = System.Math.Round(swatemp.GetRadius() * UnitScaleFactor, PwrPk.DxfRounding);
             Vector3d Normal = Transform3DVector(Vector3d.UnitZ, sk.Transform);
-            shapes.Circle a = new shapes.Circle(new Vector3d(center, 8), radius);
+            shapes.Circle a = new shapes.Circle(new Vector3d(center, PwrPk.DxfRounding), radius);
             a.Layer = level;
             a.Color = sk.dxfColor;
             if (Construction)

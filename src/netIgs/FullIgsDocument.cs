@@ -221,18 +221,18 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 // Layer numbers are spaced by 10 for each body or pocket. Example: the third body
                 // gets wire frame layer 620 and surface layer 720, and the third pocket gets layer
                 // 120.
-                currentLevel = (int)(600 + 10 * i);
-                AddLayer(currentLevel, "Solid Wire Frame " + (i + 1));
+                currentLevel = PwrPk.MC_Solid_WireFrame_Level + PwrPk.MC_Solid_Level_Inc * i;
+                AddLayer(currentLevel, PwrPk.MC_Solid_WireFrame_Level_Name + (i + 1));
             }
             for (int i = 0; i < solidbodyCount; i++)
             {
-                currentLevel = (int)(700 + 10 * i);
-                AddLayer(currentLevel, "Solid Surfaces " + (i + 1));
+                currentLevel = PwrPk.MC_Solid_Level + PwrPk.MC_Solid_Level_Inc * i;
+                AddLayer(currentLevel, PwrPk.MC_Solid_Level_Name + (i + 1));
             }
             for (int i = 0; i < surfaceCount; i++)
             {
-                currentLevel = (int)(100 + 10 * i);
-                AddLayer(currentLevel, "Mill Pocket " + (i + 1));
+                currentLevel = PwrPk.MC_Surface_Level + PwrPk.MC_Surface_Level_Inc * i;
+                AddLayer(currentLevel, PwrPk.MC_Pocket_Level_Name + (i + 1));
             }
             // The fixed levels from PwrPk.MC_Levels follow the generated ones.
             foreach (var item in PwrPk.MC_Levels)

@@ -296,7 +296,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 {
                     // In solid mode, entities outside the surface list are given colour 3 instead
                     // of the chosen colour.
-                    newDEline2 = oldDEline2.Substring(0, 16) + string.Format("{0,8:D}", 3);
+                    newDEline2 = oldDEline2.Substring(0, 16) + string.Format("{0,8:D}", PwrPk.MC_Solid_WireFrame_Color);
                 }
 
             }
