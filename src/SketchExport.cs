@@ -42,11 +42,11 @@ namespace PelroVan.Addin.swPwrPak
             switch (this.FileType)
             {
                 case PwrPk.SketchExportFileType.IGES:
-                    IgsDocument igsDxf = new IgsDocument(this.swApplication, this.swDoc, this.PartName);
-                    igsDxf.Write(this.ExportFileName);
-                    if (igsDxf.ExportErrorFlag)
+                    IgsDocument igsDoc = new IgsDocument(this.swApplication, this.swDoc, this.PartName);
+                    igsDoc.Write(this.ExportFileName);
+                    if (igsDoc.ExportErrorFlag)
                     {
-                        throw new Exception(igsDxf.GetErrorMessages());
+                        throw new Exception(igsDoc.GetErrorMessages());
                     }
                     break;
                 case PwrPk.SketchExportFileType.DXF:
@@ -86,8 +86,8 @@ namespace PelroVan.Addin.swPwrPak
             switch (this.FileType)
             {
                 case PwrPk.SketchExportFileType.IGES:
-                    IgsDocument igsDxf = new IgsDocument(this.swApplication, this.swDoc, this.PartName);
-                    igsDxf.Write(ExportFileName);
+                    IgsDocument igsDoc = new IgsDocument(this.swApplication, this.swDoc, this.PartName);
+                    igsDoc.Write(ExportFileName);
                     break;
                 case PwrPk.SketchExportFileType.DXF:
                     DxfDocument dxfDoc = new DxfDocument(this.swApplication, this.swDoc, this.PartName);
@@ -285,7 +285,7 @@ namespace PelroVan.Addin.swPwrPak
         {
             try
             {
-                string NextLevet = "";
+                string NextRevision = "";
                 // Unlike ContainsRevisionLevel, this pattern needs no separator before "Rev".
                 Match Rev = Regex.Match(FileName, @"PRev\d{1,}\w{0,}|Rev\d{1,}\w{0,}");
                 if (!Rev.Success)
@@ -298,29 +298,29 @@ namespace PelroVan.Addin.swPwrPak
                     char Letter = revision[revision.Length - 1];
                     if (Char.IsDigit(Letter))
                     {
-                        NextLevet = revision + "a";
+                        NextRevision = revision + "a";
                     }
                     else if (Char.IsLetter(Letter))
                     {
                         if (Letter == 'z')
                         {
-                            NextLevet = revision.Substring(0, revision.Length - 1) + "aa";
+                            NextRevision = revision.Substring(0, revision.Length - 1) + "aa";
                         }
                         else if (Letter == 'Z')
                         {
-                            NextLevet = revision.Substring(0, revision.Length - 1) + "AA";
+                            NextRevision = revision.Substring(0, revision.Length - 1) + "AA";
                         }
                         else
                         {
-                            NextLevet = revision.Substring(0, revision.Length - 1) + string.Format("{0}", (char)(Letter + 1));
+                            NextRevision = revision.Substring(0, revision.Length - 1) + string.Format("{0}", (char)(Letter + 1));
                         }
                     }
                     else
                     {
-                        NextLevet = "_Rev1";
+                        NextRevision = "_Rev1";
                     }
                     // Replace rewrites every match in the name, not only the first.
-                    FileName = Regex.Replace(FileName, @"PRev\d{1,}\w{0,}|Rev\d{1,}\w{0,}", NextLevet);
+                    FileName = Regex.Replace(FileName, @"PRev\d{1,}\w{0,}|Rev\d{1,}\w{0,}", NextRevision);
                     return FileName;
                 }
             }

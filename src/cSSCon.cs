@@ -36,9 +36,9 @@ namespace PelroVan.Addin.swPwrPak
         /// Captures the document that is active at construction time; all later sketch work goes to
         /// that document.
         /// </summary>
-        public cSSCon(ISldWorks swSwap)
+        public cSSCon(ISldWorks swApp)
         {
-            swApplication = swSwap;
+            swApplication = swApp;
             swMathUtility = swApplication.GetMathUtility() as IMathUtility;
             swModelDoc2 = swApplication.ActiveDoc as IModelDoc2;
 

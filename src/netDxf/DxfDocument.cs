@@ -714,11 +714,11 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             // Points and lines keep world coordinates, while arcs, circles and ellipses go through
             // TransformOCSScalePoint.
             start = Transform3DScalePoint(swskpt, sk.Transform);
-            shapes.Point line = new shapes.Point(new Vector3d(start, PwrPk.DxfRounding));
-            line.Layer = level;
-            line.Color = sk.dxfColor;
+            shapes.Point point = new shapes.Point(new Vector3d(start, PwrPk.DxfRounding));
+            point.Layer = level;
+            point.Color = sk.dxfColor;
 
-            this.AddEntity(line);
+            this.AddEntity(point);
 
         }
 
@@ -929,7 +929,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
 		/// <param name="x">The translation along X.</param>
 		/// <param name="y">The translation along Y.</param>
 		/// <returns>Transformation array: 3x3 rotation, translation, scale and padding.</returns>
-		internal double[] EllipseRotationMatrix(double x, double y)
+		internal double[] EllipseTranslationMatrix(double x, double y)
 		{
 			// Same layout with an identity rotation; x and y fill the translation slots.
 			return new double[] { 1,  0,  0,
@@ -1015,21 +1015,21 @@ namespace PelroVan.Addin.swPwrPak.netDxf
 				IMathPoint swMathPoint = swMath.CreatePoint(start) as IMathPoint;
                 // Start and end are moved so the centre is the origin, then rotated so the major
                 // axis lies along X. Only then can their angles be read against that axis.
-                MathTransform swMathTransform = (MathTransform)swMath.CreateTransform(EllipseRotationMatrix(-center[0], -center[1]));
+                MathTransform swMathTransform = (MathTransform)swMath.CreateTransform(EllipseTranslationMatrix(-center[0], -center[1]));
                 swMathPoint = (IMathPoint)swMathPoint.MultiplyTransform(swMathTransform);
                 swMathTransform = (MathTransform)swMath.CreateTransform(EllipseRotationMatrix(rotation, Dir));
                 swMathPoint = (IMathPoint)swMathPoint.MultiplyTransform(swMathTransform);
 				start = (double[])swMathPoint.ArrayData;
                 //end
                 swMathPoint = swMath.CreatePoint(end) as IMathPoint;
-                swMathTransform = (MathTransform)swMath.CreateTransform(EllipseRotationMatrix(-center[0], -center[1]));
+                swMathTransform = (MathTransform)swMath.CreateTransform(EllipseTranslationMatrix(-center[0], -center[1]));
                 swMathPoint = (IMathPoint)swMathPoint.MultiplyTransform(swMathTransform);
                 swMathTransform = (MathTransform)swMath.CreateTransform(EllipseRotationMatrix(rotation, Dir));
                 swMathPoint = (IMathPoint)swMathPoint.MultiplyTransform(swMathTransform);
                 end = (double[])swMathPoint.ArrayData;
 				//major
 				swMathPoint = swMath.CreatePoint(major) as IMathPoint;
-                swMathTransform = (MathTransform)swMath.CreateTransform(EllipseRotationMatrix(-center[0], -center[1]));
+                swMathTransform = (MathTransform)swMath.CreateTransform(EllipseTranslationMatrix(-center[0], -center[1]));
                 swMathPoint = (IMathPoint)swMathPoint.MultiplyTransform(swMathTransform);
                 // Major is only translated, not rotated, so MajorAxis is the centre-to-major-point
                 // vector in OCS.

@@ -411,9 +411,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         Format("{0,3:D},{1:D},{2:D},{3:D},", iigstype, 1, cssSK.arlskde.Count, cssSK.TransformDE);
       m = strout2.Length;
       com = 0;
-      foreach (int k_loopVariable in cssSK.arlskde)
+      foreach (int val in cssSK.arlskde)
       {
-        k = k_loopVariable;
+        k = val;
         strout1 = String.
           Format("{0:D},", k.ToString());
         m = m + strout1.Length;
@@ -474,9 +474,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       m = strout2.Length;
 
       com = 0;
-      foreach (double Pt_loopVariable in swSKPoint.Pts)
+      foreach (double val in swSKPoint.Pts)
       {
-        k = Pt_loopVariable * UnitScaleFactor;
+        k = val * UnitScaleFactor;
 
         // A whole value gets a trailing "." so it is still written as a real. For example 25.0
         // becomes "25.," and 12.5 becomes "12.5,".
@@ -554,9 +554,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       strout2 = String.Format("{0,3:D},", iigstype);
       m = strout2.Length;
       com = 0;
-      foreach (double LP_loopVariable in swSKLine.LinePts)
+      foreach (double val in swSKLine.LinePts)
       {
-        k = LP_loopVariable * UnitScaleFactor;
+        k = val * UnitScaleFactor;
 
         if (k == Math.Truncate(k))
           strn = String.
@@ -643,9 +643,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       m = strout2.Length;
 
       com = 0;
-      foreach (double Pt_loopVariable in swSKArc.AllPts)
+      foreach (double val in swSKArc.AllPts)
       {
-        k = Pt_loopVariable * UnitScaleFactor;
+        k = val * UnitScaleFactor;
         if (k == Math.Truncate(k))
           strn = String.
             Format("{0:D}.,", k.ToString());
@@ -723,12 +723,12 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       m = strout2.Length;
 
       com = 0;
-      foreach (double AllParameterData_loopVariable in swSKEllipse.AllParameterData)
+      foreach (double val in swSKEllipse.AllParameterData)
       {
         // The ellipse parameters are used as given, without UnitScaleFactor, because IgsEllipse
         // was built with the scale factor.
-        k = AllParameterData_loopVariable;
-        if (k == Math.Truncate(AllParameterData_loopVariable))
+        k = val;
+        if (k == Math.Truncate(val))
           strn = String.
             Format("{0:D}.,", k.ToString());
         else
@@ -792,13 +792,13 @@ namespace PelroVan.Addin.swPwrPak.netIgs
           Format("{0,3:D},", iigstype);
       m = strout2.Length;
       int com = 0;
-      foreach (double PG_loopVariable in igsTransform.TransformMatrix)
+      foreach (double val in igsTransform.TransformMatrix)
       {
         // Matrix values are written as given, without scaling, because IgsTransform has already
         // applied the factor.
-        k = PG_loopVariable;
+        k = val;
 
-        if (k == Math.Truncate((double)(PG_loopVariable)))
+        if (k == Math.Truncate((double)(val)))
         {
           strn = String.
             Format("{0:D}.,", k.ToString());
@@ -858,11 +858,11 @@ namespace PelroVan.Addin.swPwrPak.netIgs
           Format("{0,3:D},", iigstype);
       m = strout2.Length;
       int com = 0;
-      foreach (double PG_loopVariable in cMtrx.TransformMatrix)
+      foreach (double val in cMtrx.TransformMatrix)
       {
-        k = PG_loopVariable;
+        k = val;
 
-        if (k == Math.Truncate((double)(PG_loopVariable)))
+        if (k == Math.Truncate((double)(val)))
         {
           strn = String.
             Format("{0:D}.,", k.ToString());

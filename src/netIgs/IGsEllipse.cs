@@ -68,7 +68,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             MathTransform TMatrix;
             // Translation must be applied before rotation; swapping the order rotates about the
             // sketch origin rather than the ellipse centre.
-            TMatrix = swMU.CreateTransform(EllipseRotationMatrix(-x_cen, -y_cen));
+            TMatrix = swMU.CreateTransform(EllipseTranslationMatrix(-x_cen, -y_cen));
             dstp = dstp.MultiplyTransform(TMatrix);
 
             TMatrix = swMU.CreateTransform(EllipseRotationMatrix(ROTazI));
@@ -81,7 +81,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             depts[2] = 0;
             dstp = swMU.CreatePoint(depts) as IMathPoint;
 
-            TMatrix = swMU.CreateTransform(EllipseRotationMatrix(-x_cen, -y_cen));
+            TMatrix = swMU.CreateTransform(EllipseTranslationMatrix(-x_cen, -y_cen));
             dstp = dstp.MultiplyTransform(TMatrix);
 
             TMatrix = swMU.CreateTransform(EllipseRotationMatrix(ROTazI));
@@ -158,7 +158,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
 
         }
 
-        internal double[] EllipseRotationMatrix(double x, double y)
+        internal double[] EllipseTranslationMatrix(double x, double y)
         {
             return new double[]{
                                 1, 0, 0,

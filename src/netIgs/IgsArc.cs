@@ -58,9 +58,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         /// </summary>
         internal IgsArc(ISketchSegment seg)
         {
-            var pt = (ISketchArc)seg;
+            var arc = (ISketchArc)seg;
 
-            var skp = pt.IGetCenterPoint2();
+            var skp = arc.IGetCenterPoint2();
             dcpts[0] = skp.X;
             dcpts[1] = skp.Y;
             dcpts[2] = 0;
@@ -68,9 +68,9 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             dzoff = 0.0;
 
             // A circle has no distinct end point, so the start point fills both ends.
-            if (pt.IsCircle() == 1)
+            if (arc.IsCircle() == 1)
             {
-                skp = (ISketchPoint)pt.IGetStartPoint2();
+                skp = (ISketchPoint)arc.IGetStartPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
@@ -82,15 +82,15 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 _skptid2 = skp.GetID();
 
             }
-            else if (pt.GetRotationDir() == -1)
+            else if (arc.GetRotationDir() == -1)
             {
-                skp = (ISketchPoint)pt.IGetStartPoint2();
+                skp = (ISketchPoint)arc.IGetStartPoint2();
                 depts[0] = skp.X;
                 depts[1] = skp.Y;
                 depts[2] = 0;
                 _skptid2 = skp.GetID();
 
-                skp = (ISketchPoint)pt.IGetEndPoint2();
+                skp = (ISketchPoint)arc.IGetEndPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
@@ -98,13 +98,13 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             }
             else
             {
-                skp = (ISketchPoint)pt.IGetStartPoint2();
+                skp = (ISketchPoint)arc.IGetStartPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
                 _skptid1 = skp.GetID();
 
-                skp = (ISketchPoint)pt.IGetEndPoint2();
+                skp = (ISketchPoint)arc.IGetEndPoint2();
                 depts[0] = skp.X;
                 depts[1] = skp.Y;
                 depts[2] = 0;
@@ -120,17 +120,17 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         /// </summary>
         internal IgsArc(ISketchSegment seg, int irnd)
         {
-            var pt = (ISketchArc)seg;
+            var arc = (ISketchArc)seg;
 
-            var skp = pt.IGetCenterPoint2();
+            var skp = arc.IGetCenterPoint2();
             dcpts[0] = Math.Round(skp.X, irnd);
             dcpts[1] = Math.Round(skp.Y, irnd);
 
-            skp = (ISketchPoint)pt.IGetStartPoint2();
+            skp = (ISketchPoint)arc.IGetStartPoint2();
             dspts[0] = Math.Round(skp.X, irnd);
             dspts[1] = Math.Round(skp.Y, irnd);
 
-            skp = (ISketchPoint)pt.IGetEndPoint2();
+            skp = (ISketchPoint)arc.IGetEndPoint2();
             depts[0] = Math.Round(skp.X, irnd);
             depts[1] = Math.Round(skp.Y, irnd);
 
@@ -143,12 +143,12 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         /// </summary>
         internal IgsArc(ref ISketchSegment seg, IMathTransform swTrf, ref IMathUtility swMU)
         {
-            var pt = (ISketchArc)seg;
+            var arc = (ISketchArc)seg;
 
             var trf = (IMathTransform)swTrf.Inverse();
 
 
-            ISketchPoint skp = pt.IGetCenterPoint2();
+            ISketchPoint skp = arc.IGetCenterPoint2();
             dcpts[0] = skp.X;
             dcpts[1] = skp.Y;
             dcpts[2] = 0;
@@ -159,13 +159,13 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             pnt = (IMathPoint)pnt.MultiplyTransform(trf);
             dcpts = (double[])pnt.ArrayData;
 
-            skp = (ISketchPoint)pt.IGetStartPoint2();
+            skp = (ISketchPoint)arc.IGetStartPoint2();
 
             #region Circle 
 
             // For a full circle the start point is used for both ends, so start and end are equal
             // and both IDs refer to the same sketch point.
-            if (pt.IsCircle() == 1)
+            if (arc.IsCircle() == 1)
             {
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
@@ -193,7 +193,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             
             // A rotation direction of -1 swaps the sketch start and end so the stored arc still
             // runs counter-clockwise; the swap also applies to the IDs and point references.
-            if (pt.GetRotationDir() == -1)
+            if (arc.GetRotationDir() == -1)
             {
                 #region start point
 
@@ -210,7 +210,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 #endregion
 
                 #region endpoint
-                skp = (ISketchPoint)pt.IGetEndPoint2();
+                skp = (ISketchPoint)arc.IGetEndPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
@@ -235,7 +235,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             pnt = (IMathPoint)pnt.MultiplyTransform(trf);
             dspts = (double[])pnt.ArrayData;
 
-            skp = (ISketchPoint)pt.IGetEndPoint2();
+            skp = (ISketchPoint)arc.IGetEndPoint2();
             depts[0] = skp.X;
             depts[1] = skp.Y;
             depts[2] = 0;
