@@ -25,7 +25,7 @@ namespace PelroVan.Addin.swPwrPak
         internal int splineCount;
 
         internal fullSkData(string sFeatureName, SolidWorks.Interop.sldworks.ISketch swSketch, bool Edm4AxisCut,
-                                            bool IgnoreContructionLine, string sPart, double dunitscale)
+                                            bool IgnoreConstructionLine, string sPart, double dunitscale)
         {
             swSk = swSketch;
             exportLevelNumber = 0;
@@ -38,7 +38,7 @@ namespace PelroVan.Addin.swPwrPak
             swTF = swSk.ModelToSketchTransform;
             // Must run after swTF is set, and before SetColor, which reads the result.
             bIsIdentityTransform = CheckIfIdentity();
-            bIgnoreConstructionLine = IgnoreContructionLine;
+            bIgnoreConstructionLine = IgnoreConstructionLine;
             // bIs3D is set before SetColor because a 3D sketch takes precedence over the transform
             // test.
             bIs3D = swSk.Is3D();

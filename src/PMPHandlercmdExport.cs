@@ -237,7 +237,7 @@ namespace PelroVan.Addin.swPwrPak
             List<object> pockets = new List<object>();
             foreach (object body in Bodies(doc, swBodyType_e.swSheetBody))
             {
-                if (!((IBody2)body).Name.Contains(PwrPk.SufaceDoNotExportMarker))
+                if (!((IBody2)body).Name.Contains(PwrPk.SurfaceDoNotExportMarker))
                     pockets.Add(body);
             }
             if (pockets.Count > 0 && Bodies(doc, swBodyType_e.swSolidBody).Count > 0)

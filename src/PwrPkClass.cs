@@ -12,7 +12,7 @@ namespace PelroVan.Addin.swPwrPak
         /// "-PRev2" suffix is removed whole and not split by the Rev branch.
         /// </summary>
         internal const string RemoveLevelTextRE = @"[-._ ]PRev\d{1}\w{0,}|[-._ ]Rev\d{1,}\w{0,}";
-        internal const string RemoveDirecotryPathRE = @"^.*\\";
+        internal const string RemoveDirectoryPathRE = @"^.*\\";
         /// <summary>
         /// Matches the type-number prefix, level suffixes and machine-type markers together, so one
         /// replace strips all of them; an unescaped "." matches any character, so "_Surf" or
@@ -36,7 +36,7 @@ namespace PelroVan.Addin.swPwrPak
         internal const string EDMExportMarker = "-EDM";
         internal const string CAMExportMarker = "-CAM";
         internal const string ConExportMarker = "Con: ";
-        internal const string SufaceDoNotExportMarker = "-DNX";
+        internal const string SurfaceDoNotExportMarker = "-DNX";
         internal const string SolidExportMarker = "-XSB";
 
         internal const string ExportOutputDirectory = @"\Export\";
@@ -113,7 +113,7 @@ namespace PelroVan.Addin.swPwrPak
         /// <summary>
         /// Values are passed to the sketch export call as integers, so they must not be renumbered.
         /// </summary>
-        internal enum SketchExportContructionFlag { IgnoreConstruction = 1568, ShowConstruction = 1569 }
+        internal enum SketchExportConstructionFlag { IgnoreConstruction = 1568, ShowConstruction = 1569 }
         internal enum SketchExportFileType { IGES, DXF, PwrPkIGS }
     }
     internal struct stResults

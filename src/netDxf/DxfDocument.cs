@@ -561,7 +561,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                         {
                             Parent = "";
                         }
-                        tables.dxfSketch va = new tables.dxfSketch(swFeat.Name, swSketch, PwrPk.SketchExportContructionFlag.IgnoreConstruction, PartName, Parent); //Always ignore construction geometry for EDM Sketches level.
+                        tables.dxfSketch va = new tables.dxfSketch(swFeat.Name, swSketch, PwrPk.SketchExportConstructionFlag.IgnoreConstruction, PartName, Parent); //Always ignore construction geometry for EDM Sketches level.
                         arlsk.Add(va);
                     }
                     // This is not an else, so a name containing both "-EDM" and "-CAM" is queued
@@ -576,7 +576,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                         {
                             Parent = "";
                         }
-                        tables.dxfSketch v = new tables.dxfSketch(swFeat.Name, swSketch, PwrPk.SketchExportContructionFlag.ShowConstruction, PartName, Parent); //Always show construction geometry for CAM Sketches level.
+                        tables.dxfSketch v = new tables.dxfSketch(swFeat.Name, swSketch, PwrPk.SketchExportConstructionFlag.ShowConstruction, PartName, Parent); //Always show construction geometry for CAM Sketches level.
                         arlsk.Add(v);
                     }
                 }
@@ -633,7 +633,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                             AddSplineEntity(obj);
                         }
 
-                        if (obj.Mode == PwrPk.SketchExportContructionFlag.ShowConstruction)
+                        if (obj.Mode == PwrPk.SketchExportConstructionFlag.ShowConstruction)
                         {
                             Construction = true;
                         }

@@ -156,10 +156,10 @@ namespace PelroVan.Addin.swPwrPak.netDxf.Tables
         private readonly string ExportFeatureName;
         private readonly string ExportOperation;
         private readonly string ExportLevelName;
-        private readonly PwrPk.SketchExportContructionFlag ExportMode;
+        private readonly PwrPk.SketchExportConstructionFlag ExportMode;
         private readonly AciColor color;
 
-        internal dxfSketch(string sFeatureName, ISketch swSketch, PwrPk.SketchExportContructionFlag mode, string sPart, string sOperation)
+        internal dxfSketch(string sFeatureName, ISketch swSketch, PwrPk.SketchExportConstructionFlag mode, string sPart, string sOperation)
         {
             swSK = swSketch;
             ExportFeatureName = sFeatureName;
@@ -169,7 +169,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf.Tables
             // 2/4/8 rule of fullSkData.
             ExportLevelName = new cSKData(sFeatureName, swSketch, 0, sPart, sOperation, 1.0).LevelName;
             swTF = (MathTransform)swSK.ModelToSketchTransform.Inverse();
-            color = new AciColor((short)new fullSkData(sFeatureName, swSketch, false, mode == PwrPk.SketchExportContructionFlag.IgnoreConstruction, sPart, 1.0).sketchColor);
+            color = new AciColor((short)new fullSkData(sFeatureName, swSketch, false, mode == PwrPk.SketchExportConstructionFlag.IgnoreConstruction, sPart, 1.0).sketchColor);
         }
 
         internal ISketch Sketch
@@ -197,7 +197,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf.Tables
             get { return ExportLevelName; }
         }
 
-        internal PwrPk.SketchExportContructionFlag Mode
+        internal PwrPk.SketchExportConstructionFlag Mode
         {
             get { return ExportMode; }
         }
