@@ -62,8 +62,7 @@ namespace PelroVan.Addin.swPwrPak
         }
         private bool CheckIfIdentity()
         {
-            double[] ld = new double[16];
-            ld = (double[])swTF.ArrayData;
+            double[] ld = (double[])swTF.ArrayData;
             // Only the rotation part is checked; unit magnitudes allow axis flips, and the
             // translation entries are not looked at.
             if (Math.Abs(ld[0]) == 1 && ld[1] == 0 && ld[2] == 0 && ld[3] == 0

@@ -32,7 +32,7 @@ namespace PelroVan.Addin.swPwrPak
         {
             this.swApplication = swApp;
             this.swDoc = swModel;
-            this.swMath = (IMathUtility)this.swApplication.IGetMathUtility();
+            this.swMath = this.swApplication.IGetMathUtility();
             this.PartName = Path.GetFileNameWithoutExtension(this.swDoc.GetPathName());
             this.PartPath = Path.GetDirectoryName(this.swDoc.GetPathName());
             this.UnitScaleFactor = UnitScale;
@@ -72,7 +72,7 @@ namespace PelroVan.Addin.swPwrPak
         {
             this.swApplication = swApp;
             this.swDoc = swModel;
-            this.swMath = (IMathUtility)this.swApplication.IGetMathUtility();
+            this.swMath = this.swApplication.IGetMathUtility();
             this.PartName = Path.GetFileNameWithoutExtension(this.swDoc.GetPathName());
             this.AutoName = Auto;
             this.UseSubDirectories = UseSubdir;

@@ -95,7 +95,7 @@ namespace PelroVan.Addin.swPwrPak
             int bodyfilter = (int)SolidWorks.Interop.swconst.swBodyType_e.swSolidBody;
             if (eCpType == SolidWorks.Interop.swconst.swDocumentTypes_e.swDocPART)
             {
-                object[] bodies = ((SolidWorks.Interop.sldworks.PartDoc)swCp.GetModelDoc()).GetBodies2((int)bodyfilter, false);
+                object[] bodies = ((SolidWorks.Interop.sldworks.PartDoc)swCp.GetModelDoc()).GetBodies2(bodyfilter, false);
                 if (bodies != null)
                 {
                     if (bodies.Length > 1)
@@ -127,7 +127,7 @@ namespace PelroVan.Addin.swPwrPak
             if (obj is zalviniaComponentData)
             {
                 zalviniaComponentData c1 = (zalviniaComponentData)obj;
-                if (sCpPath.Equals(((zalviniaComponentData)obj).sCpPath) && sCpConfig.Equals(((zalviniaComponentData)obj).sCpConfig))
+                if (sCpPath.Equals(c1.sCpPath) && sCpConfig.Equals(c1.sCpConfig))
                 { return true; }
                 else
                 { return false; }
@@ -163,7 +163,6 @@ namespace PelroVan.Addin.swPwrPak
                     zalviniaComponentData xT2 = (zalviniaComponentData)y;
                     string sname1 = xT1.sCpName;
                     string sname2 = xT2.sCpName;
-                    sname1.CompareTo(sname2);
                     return sname1.CompareTo(sname2);
                 }
                 else
@@ -184,7 +183,6 @@ namespace PelroVan.Addin.swPwrPak
                 {
                     zalviniaComponentData xT1 = (zalviniaComponentData)x;
                     string sname1 = y.ToString();
-                    xT1.sCpName.CompareTo(sname1);
                     return xT1.sCpName.CompareTo(sname1);
 
                 }
@@ -266,7 +264,7 @@ namespace PelroVan.Addin.swPwrPak
             if (eCpType == SolidWorks.Interop.swconst.swDocumentTypes_e.swDocPART)
             {
                 // Cast holds only after the part-type check above.
-                object[] bodies = ((SolidWorks.Interop.sldworks.PartDoc)swCp).GetBodies2((int)bodyfilter, false);
+                object[] bodies = ((SolidWorks.Interop.sldworks.PartDoc)swCp).GetBodies2(bodyfilter, false);
                 if (bodies != null)
                 {
                     if (bodies.Length > 1)
@@ -288,7 +286,7 @@ namespace PelroVan.Addin.swPwrPak
                 cXTlsSWData c1 = (cXTlsSWData)obj;
                 // Equality is by path alone, since a document carries no referenced configuration
                 // here.
-                if (sCpPath.Equals(((cXTlsSWData)obj).sCpPath))
+                if (sCpPath.Equals(c1.sCpPath))
                 { return true; }
                 else
                 { return false; }
@@ -381,7 +379,6 @@ namespace PelroVan.Addin.swPwrPak
                     cXTlsDrwData xT2 = (cXTlsDrwData)y;
                     string sname1 = xT1.sCpName;
                     string sname2 = xT2.sCpName;
-                    sname1.CompareTo(sname2);
                     return sname1.CompareTo(sname2);
                 }
                 else
@@ -403,7 +400,6 @@ namespace PelroVan.Addin.swPwrPak
                 {
                     cXTlsDrwData xT1 = (cXTlsDrwData)x;
                     string sname1 = y.ToString();
-                    xT1.sCpName.CompareTo(sname1);
                     return xT1.sCpName.CompareTo(sname1);
 
                 }

@@ -182,9 +182,7 @@ namespace PelroVan.Addin.swPwrPak
         /// </summary>
         bool CheckIsIdentity()
         {
-            double[] dbl = new double[16];
-
-            dbl = (double[])swTF.ArrayData;
+            double[] dbl = (double[])swTF.ArrayData;
 
             if (Math.Abs(dbl[0]) == 1 && dbl[1] == 0 && dbl[2] == 0 && dbl[3] == 0
                 && Math.Abs(dbl[4]) == 1 && dbl[5] == 0 && dbl[6] == 0 && dbl[7] == 0

@@ -342,8 +342,8 @@ namespace PelroVan.Addin.swPwrPak
                     Object objtmp = swSelMgr.GetSelectedObject6(1, -1);
                     if (objtmp is ISketchSegment)
                     {
-                        ISketchLine swSketchLine = (ISketchLine)(ISketchSegment)objtmp;
-                        swStartPt = (ISketchPoint)swSketchLine.IGetStartPoint2();
+                        ISketchLine swSketchLine = (ISketchLine)objtmp;
+                        swStartPt = swSketchLine.IGetStartPoint2();
                         ISketchPoint swEndPt = swSketchLine.IGetEndPoint2();
                         swStartPt.Select4(false, null);
                         p.swskpt1.Select4(true, null);
@@ -432,8 +432,8 @@ namespace PelroVan.Addin.swPwrPak
                     Object objtmp = swSelMgr.GetSelectedObject6(1, -1);
                     if (objtmp is ISketchSegment)
                     {
-                        ISketchLine swSketchLine = (ISketchLine)(ISketchSegment)objtmp;
-                        swStartPt = (ISketchPoint)swSketchLine.IGetStartPoint2();
+                        ISketchLine swSketchLine = (ISketchLine)objtmp;
+                        swStartPt = swSketchLine.IGetStartPoint2();
                         ISketchPoint swEndPt = swSketchLine.IGetEndPoint2();
                         swStartPt.Select4(false, null);
                         p.swskpt1.Select4(true, null);

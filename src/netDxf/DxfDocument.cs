@@ -539,7 +539,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
             IFeature swFeat;
             string Parent = null;
 
-            swFeat = (IFeature)swDoc.IFirstFeature();
+            swFeat = swDoc.IFirstFeature();
             while (swFeat != null)
             {
                 // Only sketch features are considered, and the name tests below match the text
@@ -580,7 +580,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                         arlsk.Add(v);
                     }
                 }
-                swFeat = (IFeature)swFeat.IGetNextFeature();
+                swFeat = swFeat.IGetNextFeature();
             }
         }
 
@@ -866,8 +866,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
 		private double[] TransformOCSScalePoint(ISketchPoint skpt, MathTransform swsktrf)
         {
             IMathUtility swMath = (IMathUtility)swApplication.GetMathUtility();
-            double[] X = new double[] { skpt.X, skpt.Y, skpt.Z };
-            Object point = X;
+            Object point = new double[] { skpt.X, skpt.Y, skpt.Z };
             double[] swsktrfpoint = ((MathPoint)swMath.CreatePoint(point)).IMultiplyTransform(swsktrf).ArrayData as double[];
             Vector3d Normal = Transform3DVector(Vector3d.UnitZ, swsktrf);
 			double[] pt = MathHelper.Transform(new Vector3d(swsktrfpoint[0], swsktrfpoint[1], swsktrfpoint[2]), Normal, MathHelper.CoordinateSystem.World, MathHelper.CoordinateSystem.Object).ToArray();

@@ -85,7 +85,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
 
             // This must run before createIgsData, because every coordinate written there is
             // multiplied by UnitScaleFactor.
-            setUnitInfo((int)swDoc.Extension.GetUserPreferenceInteger((int)swUserPreferenceIntegerValue_e.swUnitSystem, (int)swUserPreferenceOption_e.swDetailingNoOptionSpecified));
+            setUnitInfo(swDoc.Extension.GetUserPreferenceInteger((int)swUserPreferenceIntegerValue_e.swUnitSystem, (int)swUserPreferenceOption_e.swDetailingNoOptionSpecified));
 
             // The whole file is built in memory here; Write and Output only copy out the finished
             // lists.
@@ -1194,7 +1194,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 temp = item.ToString();
                 // If Length of Item (temp) will fit on the line 
                 // just add item (tem1) to the line (line)
-                if ((int)(line_pos + temp.Length) <= 72)
+                if (line_pos + temp.Length <= 72)
                 {
                     line = line + temp;
                     line_pos = line_pos + temp.Length;
@@ -1235,7 +1235,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                             { AddHeaderLine(line); line_pos = 0; line = ""; }
 
                             // Step one - Find the Maximum length that will fit on the current line
-                            int lgth = Math.Min((int)(72 - line_pos), (int)temp.Length - i);
+                            int lgth = Math.Min(72 - line_pos, temp.Length - i);
                             // Step two - Add the Substring to the end of the line
                             line = line + temp.Substring(i, lgth);
                             i = i + lgth;

@@ -106,7 +106,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         // A custom unit system in inches gives inches; metres and every other length unit give
         // millimetres.
         case ((int)swUnitSystem_e.swUnitSystem_Custom):
-          switch ((int)swDoc.LengthUnit)
+          switch (swDoc.LengthUnit)
           {
             case ((int)swLengthUnit_e.swMM):
             default:
@@ -194,7 +194,6 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       // Walks every feature. Only sketches whose name contains "-EDM" or "-CAM" are collected.
       for (SolidWorks.Interop.sldworks.IFeature swFeat = swDoc.IFirstFeature(); swFeat != null; swFeat = swFeat.IGetNextFeature())
       {
-        _ = swFeat.GetTypeName2();
         if (swFeat.GetSpecificFeature2() is SolidWorks.Interop.sldworks.ISketch)
         {
           ISketch edmSK = (ISketch)swFeat.GetSpecificFeature2();
@@ -333,7 +332,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
           {
             if (!swSk.ConstructionGeometry || swSk.ConstructionGeometry & bConstruction)
             {
-              switch ((int)swSk.GetType())
+              switch (swSk.GetType())
               {
                 case ((int)swSketchSegments_e.swSketchSPLINE):
                   break;
@@ -798,7 +797,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         // applied the factor.
         k = val;
 
-        if (k == Math.Truncate((double)(val)))
+        if (k == Math.Truncate(val))
         {
           strn = String.
             Format("{0:D}.,", k.ToString());
@@ -862,7 +861,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
       {
         k = val;
 
-        if (k == Math.Truncate((double)(val)))
+        if (k == Math.Truncate(val))
         {
           strn = String.
             Format("{0:D}.,", k.ToString());

@@ -70,7 +70,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             // A circle has no distinct end point, so the start point fills both ends.
             if (arc.IsCircle() == 1)
             {
-                skp = (ISketchPoint)arc.IGetStartPoint2();
+                skp = arc.IGetStartPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
@@ -84,13 +84,13 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             }
             else if (arc.GetRotationDir() == -1)
             {
-                skp = (ISketchPoint)arc.IGetStartPoint2();
+                skp = arc.IGetStartPoint2();
                 depts[0] = skp.X;
                 depts[1] = skp.Y;
                 depts[2] = 0;
                 _skptid2 = skp.GetID();
 
-                skp = (ISketchPoint)arc.IGetEndPoint2();
+                skp = arc.IGetEndPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
@@ -98,13 +98,13 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             }
             else
             {
-                skp = (ISketchPoint)arc.IGetStartPoint2();
+                skp = arc.IGetStartPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
                 _skptid1 = skp.GetID();
 
-                skp = (ISketchPoint)arc.IGetEndPoint2();
+                skp = arc.IGetEndPoint2();
                 depts[0] = skp.X;
                 depts[1] = skp.Y;
                 depts[2] = 0;
@@ -126,11 +126,11 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             dcpts[0] = Math.Round(skp.X, irnd);
             dcpts[1] = Math.Round(skp.Y, irnd);
 
-            skp = (ISketchPoint)arc.IGetStartPoint2();
+            skp = arc.IGetStartPoint2();
             dspts[0] = Math.Round(skp.X, irnd);
             dspts[1] = Math.Round(skp.Y, irnd);
 
-            skp = (ISketchPoint)arc.IGetEndPoint2();
+            skp = arc.IGetEndPoint2();
             depts[0] = Math.Round(skp.X, irnd);
             depts[1] = Math.Round(skp.Y, irnd);
 
@@ -159,7 +159,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             pnt = (IMathPoint)pnt.MultiplyTransform(trf);
             dcpts = (double[])pnt.ArrayData;
 
-            skp = (ISketchPoint)arc.IGetStartPoint2();
+            skp = arc.IGetStartPoint2();
 
             #region Circle 
 
@@ -210,7 +210,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                 #endregion
 
                 #region endpoint
-                skp = (ISketchPoint)arc.IGetEndPoint2();
+                skp = arc.IGetEndPoint2();
                 dspts[0] = skp.X;
                 dspts[1] = skp.Y;
                 dspts[2] = 0;
@@ -235,7 +235,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             pnt = (IMathPoint)pnt.MultiplyTransform(trf);
             dspts = (double[])pnt.ArrayData;
 
-            skp = (ISketchPoint)arc.IGetEndPoint2();
+            skp = arc.IGetEndPoint2();
             depts[0] = skp.X;
             depts[1] = skp.Y;
             depts[2] = 0;

@@ -49,10 +49,10 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         internal IgsLine(ISketchSegment seg)
         {
             ISketchLine line = seg as ISketchLine;
-            ISketchPoint skpt = line.IGetStartPoint2() as ISketchPoint;
+            ISketchPoint skpt = line.IGetStartPoint2();
             dspts[0] = skpt.X; dspts[1] = skpt.Y; dspts[2] = skpt.Z;
             _skptid1 = skpt.GetID();
-            skpt = line.IGetEndPoint2() as ISketchPoint;
+            skpt = line.IGetEndPoint2();
             depts[0] = skpt.X; depts[1] = skpt.Y; depts[2] = skpt.Z;
             _skptid2 = skpt.GetID();
         }
@@ -64,12 +64,12 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         internal IgsLine(ISketchSegment seg, int irnd)
         {
             ISketchLine line = seg as ISketchLine;
-            ISketchPoint skpt = line.IGetStartPoint2() as ISketchPoint;
+            ISketchPoint skpt = line.IGetStartPoint2();
             dspts[0] = Math.Round(skpt.X, irnd);
             dspts[1] = Math.Round(skpt.Y, irnd);
             dspts[2] = Math.Round(skpt.Z, irnd);
             _skptid1 = skpt.GetID();
-            skpt = line.IGetEndPoint2() as ISketchPoint;
+            skpt = line.IGetEndPoint2();
             depts[0] = Math.Round(skpt.X, irnd);
             depts[1] = Math.Round(skpt.Y, irnd);
             depts[2] = Math.Round(skpt.Z, irnd);

@@ -26,8 +26,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         /// </summary>
         internal IgsTransform(IMathTransform swTF,double UntSc)
         {
-            double[] matrix = new double[16];
-            matrix = (double[])swTF.ArrayData;
+            double[] matrix = (double[])swTF.ArrayData;
             dmatrix[0] = matrix[0];
             dmatrix[1] = matrix[1];
             dmatrix[2] = matrix[2];
