@@ -11,7 +11,7 @@ namespace PelroVan.Addin.swPwrPak
     /// <summary>
     /// The add-in's start: the host calls ConnectToSW when it loads the add-in and DisconnectFromSW
     /// when it unloads it. It keeps the host application, builds the pages once and registers one
-    /// command for each job.
+    /// command for each of its tools.
     /// </summary>
     [Guid("6b1e2c47-3f0a-4c8e-9d52-7a41c0e5b9d3"), ComVisible(true)]
     [SwAddin(Description = "PwrPk sketch export, connector, text and component export tools", Title = PwrPk.PwrPkName, LoadAtStartup = true)]
