@@ -177,7 +177,7 @@ namespace PelroVan.Addin.swPwrPak
                         WritePwrPkIges(doc, file);
                         break;
                     case cmdPMPageExport.zalviniaExportType.igsass:
-                        file += ".igs";
+                        file += PwrPk.DefaultIGSExtension;
                         SaveAs(doc, file, null);
                         break;
                     default:

@@ -108,7 +108,7 @@ namespace PelroVan.Addin.swPwrPak
             // subfolder steps are skipped.
             if (this.PartName == "")
             {
-                PartName = "SketchExport";
+                PartName = PwrPk.DefaultSketchFileName;
                 directories = Environment.GetFolderPath(Environment.SpecialFolder.MyComputer);
             }
             else
@@ -117,9 +117,9 @@ namespace PelroVan.Addin.swPwrPak
                 pathName = this.PartPath;
                 // Export goes to the Export subfolder when one exists, otherwise to the part's
                 // folder.
-                if (Directory.Exists(pathName + @"\Export\"))
+                if (Directory.Exists(pathName + PwrPk.ExportOutputDirectory))
                 {
-                    directories = pathName + @"\Export\";
+                    directories = pathName + PwrPk.ExportOutputDirectory;
                 }
                 else
                 {
@@ -138,18 +138,18 @@ namespace PelroVan.Addin.swPwrPak
             }
             // The saved extension sets both the proposed file name and the preselected filter.
             filter = this.GetSavedFileType();
-            pathName = directories + PartName + "-PwrPk-EDM" + filter;
+            pathName = directories + PartName + PwrPk.SketchExportMarker + filter;
             while (File.Exists(pathName))
             {
                 PartName = this.NextLevel(PartName);
-                pathName = directories + PartName + "-PwrPk-EDM" + filter;
+                pathName = directories + PartName + PwrPk.SketchExportMarker + filter;
             }
             dialog.InitialDirectory = directories;
             dialog.Filter = "IGES Files (*.igs)|*.igs|DXF Files (*.dxf)|*.dxf|All Files (*.*)|*.*";
             // FilterIndex is 1-based, so 1 selects IGES and 2 selects DXF.
-            dialog.FilterIndex = filter==".igs"?1:2;
+            dialog.FilterIndex = filter==PwrPk.DefaultIGSExtension?1:2;
             dialog.RestoreDirectory = true;
-            dialog.FileName = PartName + "-PwrPk-EDM";
+            dialog.FileName = PartName + PwrPk.SketchExportMarker;
             dialog.ValidateNames = true;
             dialog.OverwritePrompt = true;
             dialog.DefaultExt = filter;
@@ -159,7 +159,7 @@ namespace PelroVan.Addin.swPwrPak
                 // The chosen extension decides the format. ".dxf" in any case gives DXF; anything
                 // else, including "All Files" names, is exported as IGES.
                 filter = Path.GetExtension(this.ExportFileName);
-                this.FileType = string.Equals(filter, ".dxf", StringComparison.OrdinalIgnoreCase) ? PwrPk.SketchExportFileType.DXF : PwrPk.SketchExportFileType.IGES;
+                this.FileType = string.Equals(filter, PwrPk.DefaultDXFExtension, StringComparison.OrdinalIgnoreCase) ? PwrPk.SketchExportFileType.DXF : PwrPk.SketchExportFileType.IGES;
             }
             else
             {
@@ -185,7 +185,7 @@ namespace PelroVan.Addin.swPwrPak
                 string PartName = this.PartName;
                 // The Export folder is always created beside the part. The file goes there, or
                 // into a part subfolder when UseSubDirectories is set.
-                exportPath = Path.GetDirectoryName(this.PartPath) + @"\Export\";
+                exportPath = Path.GetDirectoryName(this.PartPath) + PwrPk.ExportOutputDirectory;
                 if (!Directory.Exists(exportPath))
                 {
                     Directory.CreateDirectory(exportPath);
@@ -211,14 +211,14 @@ namespace PelroVan.Addin.swPwrPak
                 {
                     PartName = this.NextLevel(PartName);
                 }
-                extension = this.FileType == PwrPk.SketchExportFileType.DXF ? ".dxf" : ".igs";
-                exportFileName = exportPath + PartName + "-PwrPk-EDM" + extension;
+                extension = this.FileType == PwrPk.SketchExportFileType.DXF ? PwrPk.DefaultDXFExtension : PwrPk.DefaultIGSExtension;
+                exportFileName = exportPath + PartName + PwrPk.SketchExportMarker + extension;
                 // Raises the revision until the name is free, so an earlier export is never
                 // overwritten. For example, Part_Rev1 becomes Part_Rev1a, then Part_Rev1b.
                 while (File.Exists(exportFileName))
                 {
                     PartName = this.NextLevel(PartName);
-                    exportFileName = exportPath + PartName + "-PwrPk-EDM" + extension;
+                    exportFileName = exportPath + PartName + PwrPk.SketchExportMarker + extension;
                 }
                 this.ExportFileName = exportFileName;
             }
@@ -287,10 +287,10 @@ namespace PelroVan.Addin.swPwrPak
             {
                 string NextRevision = "";
                 // Unlike ContainsRevisionLevel, this pattern needs no separator before "Rev".
-                Match Rev = Regex.Match(FileName, @"PRev\d{1,}\w{0,}|Rev\d{1,}\w{0,}");
+                Match Rev = Regex.Match(FileName, PwrPk.GetLevelTextRE);
                 if (!Rev.Success)
                 {
-                    return FileName + "_Rev1";
+                    return FileName + PwrPk.BaseLevelText;
                 }
                 else
                 {
@@ -317,10 +317,10 @@ namespace PelroVan.Addin.swPwrPak
                     }
                     else
                     {
-                        NextRevision = "_Rev1";
+                        NextRevision = PwrPk.BaseLevelText;
                     }
                     // Replace rewrites every match in the name, not only the first.
-                    FileName = Regex.Replace(FileName, @"PRev\d{1,}\w{0,}|Rev\d{1,}\w{0,}", NextRevision);
+                    FileName = Regex.Replace(FileName, PwrPk.GetLevelTextRE, NextRevision);
                     return FileName;
                 }
             }
@@ -335,13 +335,13 @@ namespace PelroVan.Addin.swPwrPak
         /// </summary>
         private string GetSavedFileType()
         {
-            string filter = ".igs";
+            string filter = PwrPk.DefaultIGSExtension;
             try
             {
-                filter = (string)Registry.GetValue(Registry.CurrentUser.ToString() + @"\SOFTWARE\PwrPk", "Export File Extension", ".igs");
+                filter = (string)Registry.GetValue(Registry.CurrentUser.ToString() + PwrPk.RegistryKey, PwrPk.RegistryValueNameExportType, PwrPk.DefaultIGSExtension);
                 if (filter == null)
                 {
-                    filter = ".igs";
+                    filter = PwrPk.DefaultIGSExtension;
                 }
             }
             catch (NullReferenceException Ne)
@@ -362,10 +362,10 @@ namespace PelroVan.Addin.swPwrPak
         /// </summary>
         private void SetSavedFileType(PwrPk.SketchExportFileType ext)
         {
-            string file = ext == PwrPk.SketchExportFileType.DXF ? ".dxf" : ".igs";
+            string file = ext == PwrPk.SketchExportFileType.DXF ? PwrPk.DefaultDXFExtension : PwrPk.DefaultIGSExtension;
             try
             {
-                Registry.SetValue(Registry.CurrentUser.ToString() + @"\SOFTWARE\PwrPk", "Export File Extension", file);
+                Registry.SetValue(Registry.CurrentUser.ToString() + PwrPk.RegistryKey, PwrPk.RegistryValueNameExportType, file);
             }
             catch (NullReferenceException Ne)
             {

@@ -73,7 +73,7 @@ namespace PelroVan.Addin.swPwrPak
             {
                 return "";
             }
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"^.*\\");
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(PwrPk.RemoveDirectoryPathRE);
             sName = r.Replace(sCpPath, "");
             // Names shorter than seven characters make Substring throw.
             sName = sName.Substring(0, sName.Length - 7);
@@ -246,7 +246,7 @@ namespace PelroVan.Addin.swPwrPak
             {
                 return "";
             }
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"^.*\\");
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(PwrPk.RemoveDirectoryPathRE);
             sName = r.Replace(sCpPath, "");
             sName = sName.Substring(0, sName.Length - 7);
             return sName;
@@ -347,7 +347,7 @@ namespace PelroVan.Addin.swPwrPak
             string sName = "";
             if (sCpPath == "")
                 return "";
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"^.*\\");
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(PwrPk.RemoveDirectoryPathRE);
             sName = r.Replace(sCpPath, "");
             sName = sName.Substring(0, sName.Length - 7);
             return sName;

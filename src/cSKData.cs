@@ -44,7 +44,7 @@ namespace PelroVan.Addin.swPwrPak
             // The dot matches any character, so every ".EDM", "-EDM", ".CAM" or "-CAM" anywhere in
             // the feature name is removed.
             System.Text.RegularExpressions.Regex r = new
-                        System.Text.RegularExpressions.Regex(".EDM|.CAM");
+                        System.Text.RegularExpressions.Regex(PwrPk.RemoveEDMMarkerRE);
             ExportLevelName = ExportOperation + "-" + r.Replace(ExportFeatureName, "");
             // Longer level names keep only their last 41 characters.
             if (ExportLevelName.Length > 41)

@@ -381,7 +381,7 @@ namespace PelroVan.Addin.swPwrPak
             // unique by RenameSketch.
             bTC = ((IFeature)swBottomSketch).Name;
             tTC = ((IFeature)swTopSketch).Name;
-            bool fname = RenameSketch(new3DSketch, ("Con: " + bTC + "--" + tTC), true);
+            bool fname = RenameSketch(new3DSketch, (PwrPk.ConExportMarker + bTC + "--" + tTC), true);
             // Closes the 3D sketch and then hides it.
             swModelDoc2.Insert3DSketch2(true);
             swModelDoc2.BlankSketch();
@@ -471,16 +471,16 @@ namespace PelroVan.Addin.swPwrPak
             // -EDM is stripped from the source names so that only RenameSketch decides whether the
             // combined name carries the marker.
             bTC = ((IFeature)swBottomSketch).Name;
-            if (bTC.Contains("-EDM"))
+            if (bTC.Contains(PwrPk.EDMExportMarker))
             {
-                bTC = bTC.Replace("-EDM", "");
+                bTC = bTC.Replace(PwrPk.EDMExportMarker, "");
             }
             tTC = ((IFeature)swTopSketch).Name;
-            if (tTC.Contains("-EDM"))
+            if (tTC.Contains(PwrPk.EDMExportMarker))
             {
-                tTC = tTC.Replace("-EDM", "");
+                tTC = tTC.Replace(PwrPk.EDMExportMarker, "");
             }
-            bool fname = RenameSketch(new3DSketch, ("Con: " + bTC + "--" + tTC), addMarker);
+            bool fname = RenameSketch(new3DSketch, (PwrPk.ConExportMarker + bTC + "--" + tTC), addMarker);
             swModelDoc2.Insert3DSketch2(true);
             swModelDoc2.BlankSketch();
             if (!fname)
@@ -503,7 +503,7 @@ namespace PelroVan.Addin.swPwrPak
                 // source sketch name stays in the per-line names.
                 bTC = ((IFeature)swBottomSketch).Name;
                 tTC = ((IFeature)swTopSketch).Name;
-                RenameSketch(new3DSketch, ("Con: " + bTC + "--" + tTC + "-" + ind++), false);
+                RenameSketch(new3DSketch, (PwrPk.ConExportMarker + bTC + "--" + tTC + "-" + ind++), false);
                 swModelDoc2.Insert3DSketch2(true);
                 swModelDoc2.BlankSketch();
                 refSk.Add(new3DSketch);
@@ -522,20 +522,20 @@ namespace PelroVan.Addin.swPwrPak
 
             if (addEDMMarker)
             {
-                if (txt.Contains("-EDM"))
+                if (txt.Contains(PwrPk.EDMExportMarker))
                 {
                     newName = txt;
                 }
                 else
                 {
-                    newName = txt + "-EDM";
+                    newName = txt + PwrPk.EDMExportMarker;
                 }
             }
             else
             {
-                if (txt.Contains("-EDM"))
+                if (txt.Contains(PwrPk.EDMExportMarker))
                 {
-                    newName = txt.Replace("-EDM", "");
+                    newName = txt.Replace(PwrPk.EDMExportMarker, "");
                 }
                 else
                 {
@@ -560,7 +560,7 @@ namespace PelroVan.Addin.swPwrPak
             {
                 if (addEDMMarker)
                 {
-                    newName = string.Format("{0}{1:D}{2}", txt, ++feNum, "-EDM");
+                    newName = string.Format("{0}{1:D}{2}", txt, ++feNum, PwrPk.EDMExportMarker);
                 }
                 else
                 {

@@ -549,7 +549,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                     ISketch swSketch;
                     swSketch = swFeat.GetSpecificFeature2() as ISketch;
                     // EDM sketches always drop construction geometry.
-                    if (swFeat.Name.Contains("-EDM"))
+                    if (swFeat.Name.Contains(PwrPk.EDMExportMarker))
                     {
                         // Parent is the owner feature's name, or an empty string for a sketch with
                         // no owner.
@@ -566,7 +566,7 @@ namespace PelroVan.Addin.swPwrPak.netDxf
                     }
                     // This is not an else, so a name containing both "-EDM" and "-CAM" is queued
                     // twice, once in each mode.
-                    if (swFeat.Name.Contains("-CAM"))
+                    if (swFeat.Name.Contains(PwrPk.CAMExportMarker))
                     {
                         if (swFeat.GetOwnerFeature() != null)
                         {

@@ -176,7 +176,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                     swSketch = (ISketch)swFeat.GetSpecificFeature2();
                     // A sketch is marked by its feature name. One whose name holds both "-EDM" and
                     // "-CAM" is added twice, once for each branch.
-                    if (swFeat.Name.Contains("-EDM"))
+                    if (swFeat.Name.Contains(PwrPk.EDMExportMarker))
                     {
 
                         // A BlendCut among the sketch's children marks it as a conical shoulder,
@@ -193,7 +193,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                             }
                         }
 
-                        if (swFeat.Name.Contains("Con: "))
+                        if (swFeat.Name.Contains(PwrPk.ConExportMarker))
                         {
                             bConicalShoulder = true;
                         }
@@ -203,7 +203,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
                         sketchData.Add(fSK);
                     }
 
-                    if(swFeat.Name.Contains("-CAM"))
+                    if(swFeat.Name.Contains(PwrPk.CAMExportMarker))
                     {
                         // bConicalShoulder is reset for each feature. Here it is only true if the
                         // EDM branch above set it for this same feature.

@@ -198,7 +198,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
         {
           ISketch edmSK = (ISketch)swFeat.GetSpecificFeature2();
           String strOpName;
-          if (swFeat.Name.Contains("-EDM"))
+          if (swFeat.Name.Contains(PwrPk.EDMExportMarker))
           {
             // When there is no owner feature, the operation name is "", so all such sketches share
             // one operation in AssignLevelNumbers.
@@ -217,7 +217,7 @@ namespace PelroVan.Addin.swPwrPak.netIgs
 
           // This is not an else. A name containing both "-EDM" and "-CAM" adds the same sketch
           // twice, once for each export type.
-          if (swFeat.Name.Contains("-CAM"))
+          if (swFeat.Name.Contains(PwrPk.CAMExportMarker))
           {
             if (swFeat.GetOwnerFeature() != null) // PwrPk doesn't have an owner name. avoid exception
               strOpName = swFeat.GetOwnerFeature().Name;
