@@ -865,7 +865,6 @@ namespace PelroVan.Addin.swPwrPak.netDxf
 		/// </summary>
 		private double[] TransformOCSScalePoint(ISketchPoint skpt, MathTransform swsktrf)
         {
-            IMathUtility swMath = (IMathUtility)swApplication.GetMathUtility();
             Object point = new double[] { skpt.X, skpt.Y, skpt.Z };
             double[] swsktrfpoint = ((MathPoint)swMath.CreatePoint(point)).IMultiplyTransform(swsktrf).ArrayData as double[];
             Vector3d Normal = Transform3DVector(Vector3d.UnitZ, swsktrf);
@@ -884,7 +883,6 @@ namespace PelroVan.Addin.swPwrPak.netDxf
         /// </summary>
         private double[] Transform3DScalePoint(ISketchPoint skpt, MathTransform swsktrf)
         {
-            IMathUtility swMath = (IMathUtility)swApplication.GetMathUtility();
             Object point = new double[] { skpt.X, skpt.Y, skpt.Z };
             double[] swsktrfpoint = ((MathPoint)swMath.CreatePoint(point)).IMultiplyTransform(swsktrf).ArrayData as double[];
             swsktrfpoint[0] = swsktrfpoint[0] * UnitScaleFactor;
@@ -898,7 +896,6 @@ namespace PelroVan.Addin.swPwrPak.netDxf
         /// </summary>
         private Vector3d Transform3DVector(Vector3d Normal, MathTransform swsktrf)
         {
-            IMathUtility swMath = (IMathUtility)swApplication.GetMathUtility();
             Object o = Normal.ToArray();
             IMathVector swNormal = ((IMathVector)swMath.CreateVector(o)).MultiplyTransform(swsktrf) as IMathVector;
             swNormal = swNormal.Normalise() as IMathVector;
