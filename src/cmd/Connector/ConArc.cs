@@ -96,26 +96,26 @@ namespace PelroVan.Addin.swPwrPak.cmd.Connector
 			ISketchArc swArc = (ISketchArc)seg;
 			// The inverse is taken once here, before any point is mapped. Every later
 			// MultiplyTransform uses this inverted transform.
-			swTrf = (dynamic)swTrf.Inverse();
+			swTrf = (IMathTransform)swTrf.Inverse();
 			sktpt = swArc.IGetCenterPoint2();
 			dcpts[0] = sktpt.X; dcpts[1] = sktpt.Y; dcpts[2] = 0.0d;
 			dzoff = 0.0d;
 			mthpt = swMU.CreatePoint(dcpts) as IMathPoint;
-			mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-			dcpts = (dynamic)mthpt.ArrayData;
+			mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+			dcpts = (double[])mthpt.ArrayData;
 			if (swArc.IsCircle() == 1)
 			{
 				sktpt = swArc.IGetStartPoint2();
 				dspts[0] = sktpt.X; dspts[1] = sktpt.Y; dspts[2] = 0.0d;
 				_skptid1 = sktpt.GetID(); _skpts1 = sktpt;
 				mthpt = swMU.CreatePoint(dspts) as IMathPoint;
-				mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-				dspts = (dynamic)mthpt.ArrayData;
+				mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+				dspts = (double[])mthpt.ArrayData;
 				depts[0] = sktpt.X; depts[1] = sktpt.Y; depts[2] = 0.0d;
 				_skptid2 = sktpt.GetID(); _skpte2 = sktpt;
 				mthpt = swMU.CreatePoint(depts) as IMathPoint;
-				mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-				depts = (dynamic)mthpt.ArrayData;
+				mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+				depts = (double[])mthpt.ArrayData;
 			}
 			else if (swArc.GetRotationDir() == -1)
 			{
@@ -123,14 +123,14 @@ namespace PelroVan.Addin.swPwrPak.cmd.Connector
 				depts[0] = sktpt.X; depts[1] = sktpt.Y; depts[2] = 0.0d;
 				_skptid2 = sktpt.GetID(); _skpte2 = sktpt;
 				mthpt = swMU.CreatePoint(depts) as IMathPoint;
-				mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-				depts = (dynamic)mthpt.ArrayData;
+				mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+				depts = (double[])mthpt.ArrayData;
 				sktpt = swArc.IGetEndPoint2();
 				dspts[0] = sktpt.X; dspts[1] = sktpt.Y; dspts[2] = 0.0d;
 				_skptid1 = sktpt.GetID(); _skpts1 = sktpt;
 				mthpt = swMU.CreatePoint(dspts) as IMathPoint;
-				mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-				dspts = (dynamic)mthpt.ArrayData;
+				mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+				dspts = (double[])mthpt.ArrayData;
 			}
 			else
 			{
@@ -138,14 +138,14 @@ namespace PelroVan.Addin.swPwrPak.cmd.Connector
 				dspts[0] = sktpt.X; dspts[1] = sktpt.Y; dspts[2] = 0.0d;
 				_skptid1 = sktpt.GetID(); _skpts1 = sktpt;
 				mthpt = swMU.CreatePoint(dspts) as IMathPoint;
-				mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-				dspts = (dynamic)mthpt.ArrayData;
+				mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+				dspts = (double[])mthpt.ArrayData;
 				sktpt = swArc.IGetEndPoint2();
 				depts[0] = sktpt.X; depts[1] = sktpt.Y; depts[2] = 0.0d;
 				_skptid2 = sktpt.GetID(); _skpte2 = sktpt;
 				mthpt = swMU.CreatePoint(depts) as IMathPoint;
-				mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-				depts = (dynamic)mthpt.ArrayData;
+				mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+				depts = (double[])mthpt.ArrayData;
 			}
 		}
 

@@ -69,21 +69,21 @@ namespace PelroVan.Addin.swPwrPak.cmd.Connector
 		/// </summary>
 		internal ConLine(ref SolidWorks.Interop.sldworks.ISketchSegment seg, SolidWorks.Interop.sldworks.IMathTransform swTrf, ref SolidWorks.Interop.sldworks.IMathUtility swMU)
 		{
-			swTrf = (dynamic)swTrf.Inverse();
+			swTrf = (IMathTransform)swTrf.Inverse();
 			ISketchLine swLine = (ISketchLine)seg;
 			ISketchPoint sktpt;
 			sktpt = swLine.IGetStartPoint2();
 			dspts[0] = sktpt.X; dspts[1] = sktpt.Y; dspts[2] = sktpt.Z;
 			_skptid1 = sktpt.GetID(); _skpts1 = sktpt;
 			IMathPoint mthpt = swMU.CreatePoint(dspts) as IMathPoint;
-			mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-			dspts = (dynamic)mthpt.ArrayData;
+			mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+			dspts = (double[])mthpt.ArrayData;
 			sktpt = swLine.IGetEndPoint2();
 			depts[0] = sktpt.X; depts[1] = sktpt.Y; depts[2] = sktpt.Z;
 			_skptid2 = sktpt.GetID(); _skpte2 = sktpt;
 			mthpt = swMU.CreatePoint(depts) as IMathPoint;
-			mthpt = (dynamic)mthpt.MultiplyTransform(swTrf);
-			depts = (dynamic)mthpt.ArrayData;
+			mthpt = (IMathPoint)mthpt.MultiplyTransform(swTrf);
+			depts = (double[])mthpt.ArrayData;
 		}
 
 		/// <summary>
