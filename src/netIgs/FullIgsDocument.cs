@@ -80,8 +80,8 @@ namespace PelroVan.Addin.swPwrPak.netIgs
             // delimiter. The caller's culture is restored once the file is built.
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 
-            swApplication.GetBuildNumbers(out string s1, out string s2);
-            swDocVersion = s1;
+            swApplication.GetBuildNumbers(out string swVersion, out string swRevNum);
+            swDocVersion = swVersion;
 
             // This must run before createIgsData, because every coordinate written there is
             // multiplied by UnitScaleFactor.
